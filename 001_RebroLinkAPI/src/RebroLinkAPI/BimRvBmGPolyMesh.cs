@@ -1,0 +1,12 @@
+namespace RebroLinkBimRvCore
+{
+    using RebroLinkForRevit.Documents;
+    using RebroLinkForRevit.Elements;
+
+    public class BimRvBmGPolyMesh : BimRvBmGNode
+    {
+        public unsafe BimRvBmGPolyMesh(VertexHandle* pGNode) : base(pGNode)
+        {
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace RebroLinkBimRvCore
+{
+    using RebroLinkForRevit.Documents;
+    using RebroLinkForRevit.Geometries;
+
+    public class BimRvBmUtils
+    {
+        internal static unsafe void TransactionStart(OdBmTransaction* transaction)
+        {
+            ExportLogger.Write("Transaction start ... ");
+            Module1.auv(transaction);
+            ExportLogger.WriteLine("OK!");
+        }
+
+        internal static unsafe void TransactionCommit(OdBmTransaction* transaction)
+        {
+            ExportLogger.Write("Transaction commit ... ");
+            Module1.auu(transaction);
+            ExportLogger.WriteLine("OK!");
+        }
+
+        internal static unsafe void TransactionRollBack(OdBmTransaction* transaction)
+        {
+            ExportLogger.Write("Transaction rollback... ");
+            Module1.aut(transaction);
+            ExportLogger.WriteLine("OK!");
+        }
+    }
+}

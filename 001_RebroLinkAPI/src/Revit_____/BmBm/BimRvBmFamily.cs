@@ -1,0 +1,31 @@
+namespace RebroLinkBimRvCore
+{
+    public class BimRvBmFamily : BimRvBmElement
+    {
+        public unsafe BimRvBmFamily(DataBlock* sourceElementPtr)
+            :
+            base(sourceElementPtr)
+        {
+
+        }
+
+        protected unsafe override void Dispose(bool disposing)
+        {
+            if (disposing == true)
+            {
+                try
+                {
+
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}

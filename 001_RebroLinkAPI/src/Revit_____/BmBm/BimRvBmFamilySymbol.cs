@@ -1,0 +1,30 @@
+namespace RebroLinkBimRvCore
+{
+    public class BimRvBmFamilySymbol : BimRvBmElement
+    {
+        public unsafe BimRvBmFamilySymbol(DataBlock* sourceElementPtr)
+            :
+            base(sourceElementPtr)
+        {
+        }
+
+        protected unsafe override void Dispose(bool disposing)
+        {
+            if (disposing == true)
+            {
+                try
+                {
+
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}

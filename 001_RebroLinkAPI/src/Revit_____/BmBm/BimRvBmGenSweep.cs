@@ -1,0 +1,33 @@
+namespace RebroLinkBimRvCore
+{
+    public class BimRvBmGenSweep : BimRvBmElement
+    {
+        public unsafe BimRvBmGenSweep(DataBlock* sourceElementPtr)
+            : 
+            base(sourceElementPtr)
+        { 
+  
+        }
+
+        protected unsafe override void Dispose(bool disposing)
+        {
+            if (disposing == true)
+            {
+                try
+                {
+
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+
+    }
+
+}

@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using System.IO.Pipes;
+using System.Security.Principal;
+using System.Threading;
+
+namespace RebroLinkBimRv
+{
+    public class TaskMgrProcess
+    {
+        private static NamedPipeClientStream pipeClient;
+        private static StreamReader processReader;
+        private static StreamWriter processWriter;
+        private static bool IsIndependentProcess;
+
+        public static CancellationTokenSource CancelTokenSource;
+
+        static TaskMgrProcess()
+        {
+
+        }
+
+        public static bool Initialize()
+        {
+            CancelTokenSource = new CancellationTokenSource();
+            IsIndependentProcess = true;
+            return true;
+        }
+
+        public static bool Initialize(string pipeName)
+        {
+            CancelTokenSource = new CancellationTokenSource();
+            try
+            {
+                pipeClient = new NamedPipeClientStream(".", pipeName, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation);
+                pipeClient.Connect();
+                processReader = new StreamReader(pipeClient);
+                processWriter = new StreamWriter(pipeClient);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            return true;
+        }
+
+        private static TaskMgrResult SendMessage(string message)
+        {
+            return TaskMgrProcess.SendMessages(new string[] { message });
+        }
+
+        private static TaskMgrResult SendMessages(string[] messages)
+        {
+            if (IsIndependentProcess)
+            {
+                return TaskMgrResult.OK;
+            }
+
+            if (pipeClient != null && pipeClient.IsConnected)
+            {
+                try
+                {
+                    foreach (string message in messages)
+                    {
+                        processWriter.WriteLine(message);
+                        processWriter.Flush();
+                    }
+                    string res = processReader.ReadLine();
+                    if (res == "OK")
+                    {
+                        return TaskMgrResult.OK;
+                    }
+                    else
+                    {
+                        CancelTokenSource.Cancel();
+                        if (res == "Pause")
+                        {
+                            return TaskMgrResult.Pause;
+                        }
+                        else if (res == "Cancel")
+                        {
+                            return TaskMgrResult.Cancel;
+                        }
+                        else
+                        {
+                            return TaskMgrResult.Error;
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    TaskMgrResult errorResult;
+                    errorResult = TaskMgrResult.Error;
+                    return errorResult;
+                }
+            }
+            else
+            {
+                return TaskMgrResult.Error;
+            }
+        }
+
+        public static TaskMgrResult SetProgressValue(int value)
+        {
+            string mes = "SetProgressValue|" + value.ToString();
+            return TaskMgrProcess.SendMessage(mes);
+        }
+
+        public static TaskMgrResult SetFinishedManufacturer(string partsGuid)
+        {
+            string message = "ManufacturerFamily|" + partsGuid;
+            return TaskMgrProcess.SendMessage(message);
+        }
+
+        public static TaskMgrResult SetSkippedManufacturer(string partsGuid)
+        {
+            string message = "SkipFamily|" + partsGuid;
+            return TaskMgrProcess.SendMessage(message);
+        }
+
+        public static TaskMgrResult SetFinishedReadLinkFile()
+        {
+            string message = "SetFinishedReadLinkFile";
+            return TaskMgrProcess.SendMessage(message);
+        }
+
+        public static void End(TaskMgrResult result)
+        {
+            if (!IsIndependentProcess)
+            {
+                if (pipeClient != null && pipeClient.IsConnected)
+                {
+                    try
+                    {
+                        processWriter.WriteLine("End|" + result.ToString());
+                        processWriter.Flush();
+                        string res = processReader.ReadLine();
+                    }
+                    catch (Exception)
+                    {
+
+                    }
+                    finally
+                    {
+                        pipeClient.Close();
+                    }
+                }
+            }
+
+        }
+
+    }
+}
