@@ -62,6 +62,21 @@ namespace DotCAD.Math
             this.openings.AddRange(openings);
         }
 
+        /// <summary>A moved copy (the openings stay where they are in its plane).</summary>
+        public Polyface Transform(Matrix matrix)
+        {
+            Polyface copy = new Polyface();
+            copy.Point = matrix.Apply(Point);
+            copy.Normal = matrix.ApplyVector(Normal);
+            copy.Vector = matrix.ApplyVector(Vector);
+            foreach (Point p in points)
+            {
+                copy.points.Add(matrix.Apply(p));
+            }
+            copy.openings.AddRange(openings);
+            return copy;
+        }
+
         /// <summary>
         /// Triangulates the outline with its openings: index triples into GetPoints(),
         /// each turning counter-clockwise about Normal.
