@@ -9,6 +9,41 @@ namespace RebroLinkBimRvCore
     {
         private unsafe OdBmObjectId* objectId;
 
+        internal unsafe BimRvBmObjectId(OdBmObjectId* objectId)
+        {
+            this.objectId = objectId;
+        }
+
+        // 要素を開きます。要素のクラスに応じたラッパーを返します（要素がなければ null）。
+        public unsafe BimRvBmElement OpenObject()
+        {
+            BimRvBmElement element = null;
+            DataBlock* elementPtr = Module1.openObject(this.objectId);
+            if (elementPtr != null)
+            {
+                switch (Module1.isA(elementPtr))
+                {
+                    case "Family":
+                        element = new BimRvBmFamily(elementPtr);
+                        break;
+                    case "FamilySymbol":
+                        element = new BimRvBmFamilySymbol(elementPtr);
+                        break;
+                    case "Extrusion":
+                        element = new BimRvBmExtrusionElem(elementPtr);
+                        break;
+                    case "GenSweep":
+                        element = new BimRvBmGenSweep(elementPtr);
+                        break;
+                    default:
+                        element = new BimRvBmElement(elementPtr);
+                        break;
+                }
+            }
+            GC.KeepAlive(this);
+            return element;
+        }
+
         private unsafe void ReleaseObjectId()
         {
             OdBmObjectId* id;

@@ -9,6 +9,11 @@ namespace RebroLinkBimRvCore
     {
         private unsafe OdBmTransaction* transaction;
 
+        public unsafe BimRvBmTransaction(BimRvBmDatabase database)
+        {
+            this.transaction = Module1.newTransaction(database.ToOdBmDatabase());
+        }
+
         private unsafe void ReleaseTransaction()
         {
             OdBmTransaction* transactionPtr;

@@ -25,5 +25,15 @@ namespace RebroLinkBimRvCore
             Module1.aut(transaction);
             ExportLogger.WriteLine("OK!");
         }
+
+        // エンジンの結果を判定し、失敗をログに残します。
+        internal static bool IsOk(OdResult result)
+        {
+            if (result != OdResult.eOk)
+            {
+                ExportLogger.WriteLine("Failed: " + BimRvEnumUtils.ToString(result));
+            }
+            return result == OdResult.eOk;
+        }
     }
 }

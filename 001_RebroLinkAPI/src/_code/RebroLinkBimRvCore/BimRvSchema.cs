@@ -3,10 +3,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using System.Security.Policy;
 using DotCAD.Math;
-using RebroLinkBimRvAPI.Api;
-using RebroLinkBimRvAPI.Component;
-using RebroLinkBimRvAPI.Db;
-using RebroLinkBimRvAPI.Db.ExtensibleStorage;
 using RebroLinkForRevit.Geometries;
 
 namespace RebroLinkBimRvCore {
@@ -14,6 +10,14 @@ namespace RebroLinkBimRvCore {
         string schemaGuid;
 
         unsafe OdBmESSchemaBuilder* schemaBuilder;
+
+        // 文字列のフィールドを追加します。
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool AddSimpleField(string fieldName) {
+            bool isOk = BimRvBmUtils.IsOk(Module1.addSimpleField(schemaBuilder, fieldName));
+            System.GC.KeepAlive(this);
+            return isOk;
+        }
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

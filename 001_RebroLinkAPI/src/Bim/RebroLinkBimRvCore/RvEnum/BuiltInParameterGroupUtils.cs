@@ -23,6 +23,17 @@ namespace RebroLinkBimRvCore.RevitEnum
             Initialize_BuiltInParameterGroupOfGroupTypeId();
         }
 
+        // パラメータグループの GroupTypeId（表にないときは空）
+        public static string GetGroupTypeId(BuiltInParameterGroup parameterGroup)
+        {
+            string groupTypeId;
+            if (groupTypeIdOfBuiltInParameterGroup.TryGetValue(parameterGroup.ToString(), out groupTypeId))
+            {
+                return groupTypeId;
+            }
+            return "";
+        }
+
 private static void Initialize_GroupTypeIdOfBuiltInParameterGroup()
 {
 

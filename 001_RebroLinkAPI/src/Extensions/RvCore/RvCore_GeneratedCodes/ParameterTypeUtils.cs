@@ -14,6 +14,19 @@ namespace RebroLinkBimRvCore.RevitEnum
             Initialize_ParameterTypeOfSpecTypeId();
         }
 
+        /// <summary>
+        /// 参数类型的SpecTypeId（表中没有时为空）
+        /// </summary>
+        public static string GetSpecTypeId(ParameterType parameterType)
+        {
+            string specTypeId;
+            if (specTypeIdOfParameterType.TryGetValue(parameterType.ToString(), out specTypeId))
+            {
+                return specTypeId;
+            }
+            return "";
+        }
+
         // 特殊转换0
         private static System.Collections.Generic.Dictionary<string, string> specTypeIdOfParameterType;
         #region 生成特殊映射关系
