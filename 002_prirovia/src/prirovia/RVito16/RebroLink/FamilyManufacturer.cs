@@ -92,7 +92,7 @@ namespace RebroLinkBimRv
             RebroLinkForRevit.Documents.RevitFileLoadErrorNo ecode; ecode = revitFile.Load(rebroLinkFileName, RebroLinkForRevit.Documents.RevitFileType.RebroLink);
             Directory.Delete(rebroLinkFilePath, true);
 
-            if (ecode != RebroLinkForRevit.Documents.RevitFileLoadErrorNo.None)
+            if (ecode != RebroLinkForRevit.Documents.RevitFileLoadErrorNo.NoError)
             {
                 if (ecode == RebroLinkForRevit.Documents.RevitFileLoadErrorNo.Cancel)
                 {
@@ -326,7 +326,7 @@ namespace RebroLinkBimRv
                     // ファミリパラメータ固有取得キーかどうか
                     if (!FamilyManufacturerParametersSetting.get_IsFamilyParameter(revitFamilyParameter.ParameterKey)) continue;
                     // 設定情報を探す
-                    parameterSettingItem = familyManufacturerParametersSetting.get_ParameterSetting(revitFamilyParameter.ParameterKey);
+                    parameterSettingItem = familyManufacturerParametersSetting?.get_ParameterSetting(revitFamilyParameter.ParameterKey);
                     if (parameterSettingItem == null) continue;
                     parameterName = revitFamilyParameter.Name;
                     
