@@ -180,7 +180,7 @@ namespace RebroLinkForRevit.Geometries
 
     public class RevitSolid : RevitGeometry
     {
-        /// <summary>The same solid as a polygon mesh, or null.</summary>
+        /// <summary>The same solid as a polygon mesh (with no meshes where the file gives none).</summary>
         public RevitPolygonMesh OriginalMesh { get; internal set; }
 
         protected override void Transform(Matrix matrix)

@@ -22,7 +22,7 @@
 // "x,y,z"; a list of points or of numbers is split by spaces. Each geometry may have a MaterialColor
 // and a child <Visibility PlanRCPCut FrontBack LeftRight TopBottom OnlyWhenCut Coarse Medium Fine/>.
 //   <PolygonMesh> <Mesh MaterialColor Vertexs="points"> <Face Indexes> <Inside Indexes/> </Face> </Mesh> </PolygonMesh>
-//   solids, each with an optional child <PolygonMesh> (the same solid as a mesh):
+//   solids, each with an optional child <PolygonMesh> (the same solid as a mesh; else an empty one):
 //     <Extrusion Vector> loops </Extrusion>                <Blend> bottom loop, top loop </Blend>
 //     <Revolution AxisS AxisE StartAngle EndAngle> loops </Revolution>
 //     <Sweep> loops <Path> curves </Path> </Sweep>         <SweptBlend> bottom loop, top loop <Path> curve </Path> </SweptBlend>
@@ -272,7 +272,7 @@ namespace RebroLinkForRevit.Documents
             RevitSolid solid = geometry as RevitSolid;
             if (solid != null)
             {
-                solid.OriginalMesh = Children<RevitPolygonMesh>(item.Elements("PolygonMesh")).FirstOrDefault();
+                solid.OriginalMesh = Children<RevitPolygonMesh>(item.Elements("PolygonMesh")).FirstOrDefault() ?? new RevitPolygonMesh();
             }
             return geometry;
         }

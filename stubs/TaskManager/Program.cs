@@ -1,6 +1,7 @@
 // Stand-in for the task-manager program at the other end of the programs' named pipe, which can't be had.
 // TaskManager.exe <pipeName> [<Pause|Cancel> <n>]: serves the pipe, prints every line it gets, answers OK to
-// each request (or the given word to the n-th), and ends after End|...
+// each request (or the given word to the n-th), and ends after End|... A request is one line, but for the
+// section list (RegisterSectionInfos|<count> and a line for each section).
 using System;
 using System.IO;
 using System.IO.Pipes;
@@ -25,6 +26,14 @@ internal static class Program
             while ((line = reader.ReadLine()) != null)
             {
                 Console.WriteLine(line);
+                // the section list is one request: its count, then a line for each section
+                if (line.StartsWith("RegisterSectionInfos|"))
+                {
+                    for (int i = int.Parse(line.Substring(line.IndexOf('|') + 1)); i > 0; i--)
+                    {
+                        Console.WriteLine(reader.ReadLine());
+                    }
+                }
                 request++;
                 writer.WriteLine(request == answerAt ? args[1] : "OK");
                 writer.Flush();

@@ -291,7 +291,7 @@ namespace RebroLinkBimRv
 							existNames.Add(name);
 
 
-							ParameterType parameterType = ParameterType.String;
+							ParameterType parameterType = ParameterType.Text;
 							BuiltInParameterGroup parameterGroup = BuiltInParameterGroup.PG_Invalid;
 
 							if (separator == "HyperLink")
@@ -589,7 +589,7 @@ namespace RebroLinkBimRv
 					using (BimRvBmTransaction transaction = new BimRvBmTransaction(projectDatabase))
 					{
 						transaction.Start();
-						if (projectDatabase.CreateProjectParameter("RebroGUID", "", ParameterType.String, BuiltInParameterGroup.PG_Retired, categories, true, ParameterGUIDOfRebroGUID, ref parameterId))
+						if (projectDatabase.CreateProjectParameter("RebroGUID", "", ParameterType.Text, BuiltInParameterGroup.PG_Retired, categories, true, ParameterGUIDOfRebroGUID, ref parameterId))
 						{
 							transaction.Commit();
 						}
@@ -818,6 +818,7 @@ namespace RebroLinkBimRv
 				}
 
 				exportDictionary.AddElementId(revitElement.ID, addID);
+				ExportLogger.LeaveSection();
 
 				(brepItem as IDisposable)?.Dispose();
 

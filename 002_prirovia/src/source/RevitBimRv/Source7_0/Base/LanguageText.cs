@@ -47,8 +47,28 @@ namespace RebroLinkBimRv
 
 
 
-        public class BimRvExportFile
+        public class RvtExportFile
         {
+            public static string TaskMessage01 { get { return Text("Reading the RebroLink file", "RebroLink ファイルを読み込んでいます", "正在读取 RebroLink 文件"); } }
+            public static string TaskMessage02 { get { return Text("Creating the Revit elements", "Revit の要素を作成しています", "正在创建 Revit 图元"); } }
+            public static string TaskMessage03 { get { return Text("Saving the Revit project", "Revit プロジェクトを保存しています", "正在保存 Revit 项目"); } }
+            public static string TaskMessage04 { get { return Text("Finishing", "終了しています", "正在结束"); } }
+            public static string TaskExtension01 { get { return "%"; } }
+            public static string TaskExtension02 { get { return Text(" items", " 件", " 个"); } }
+            public static string TaskExtension03 { get { return ""; } }
+
+            private static string Text(string en, string jp, string cn)
+            {
+                switch (currentLanguageType)
+                {
+                    case LanguageType.JP:
+                        return jp;
+                    case LanguageType.CN:
+                        return cn;
+                    default:
+                        return en;
+                }
+            }
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Pipes;
 using System.Security.Principal;
@@ -122,6 +123,30 @@ namespace RebroLinkBimRv
         public static TaskMgrResult SetFinishedReadLinkFile()
         {
             string message = "SetFinishedReadLinkFile";
+            return TaskMgrProcess.SendMessage(message);
+        }
+
+        // 進行区間を登録する（区間の数の行と区間ごとの行を送り、応答は一つ）
+        public static TaskMgrResult RegisterSectionInfos(List<TaskMgrSectionInfo> sectionInfos)
+        {
+            List<string> messages = new List<string>();
+            messages.Add("RegisterSectionInfos|" + sectionInfos.Count.ToString());
+            foreach (TaskMgrSectionInfo sectionInfo in sectionInfos)
+            {
+                messages.Add("SectionInfo|" + sectionInfo.Message + "|" + sectionInfo.Extension + "|" + sectionInfo.Maximum.ToString() + "|" + sectionInfo.IsStep.ToString() + "|" + sectionInfo.IsCancelable.ToString());
+            }
+            return TaskMgrProcess.SendMessages(messages.ToArray());
+        }
+
+        public static TaskMgrResult SetProgressSection(int sectionIndex, int maximum)
+        {
+            string message = "SetProgressSection|" + sectionIndex.ToString() + "|" + maximum.ToString();
+            return TaskMgrProcess.SendMessage(message);
+        }
+
+        public static TaskMgrResult ProgressPerformStep()
+        {
+            string message = "ProgressPerformStep";
             return TaskMgrProcess.SendMessage(message);
         }
 
