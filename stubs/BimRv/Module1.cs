@@ -7,8 +7,8 @@
 //   <BimRvDatabase NextHandle="n">
 //     <Element Handle="h" Class="DirectShape" values...>        values and visibility as attributes
 //       <Param Id="parameter handle">value</Param>
-//       geometry nodes: <Extrusion Origin Vector Material><Profile>x,y,z x,y,z ...</Profile></Extrusion>,
-//       <PolyMesh><Vertices>...</Vertices><Face Indexes="0 1 2" EdgeFlags="1 1 0"/></PolyMesh>, ...
+//       geometry nodes: <Extrusion Origin Vector Material><Profile Count="n">x,y,z x,y,z ...</Profile></Extrusion>,
+//       <PolyMesh><Vertices Count="n">...</Vertices><Face Indexes="0 1 2 3" EdgeFlags="1 1 0 1"><Hole Indexes/></Face></PolyMesh>, ...
 //     </Element>
 //   </BimRvDatabase>
 // Points are in feet. A database is changed only inside a transaction, which snapshots it at start and
@@ -330,16 +330,17 @@ internal static unsafe class Module1
         {
             texts[i] = ToString(points + i);
         }
-        State<XElement>(node).Add(new XElement(name, string.Join(" ", texts)));
+        State<XElement>(node).Add(new XElement(name, new XAttribute("Count", count), string.Join(" ", texts)));
         return OdResult.eOk;
     }
 
-    /// <summary>Appends a face of a polymesh: indexes into its Vertices, and a flag for each edge (or none).</summary>
-    internal static OdResult appendFace(VertexHandle* node, int* indexes, int count, byte* edgeFlags, int flagCount)
+    /// <summary>Appends a face of a polymesh (indexes into its Vertices, and a flag for each edge or none), or a hole of its last face.</summary>
+    internal static OdResult appendFace(VertexHandle* node, int* indexes, int count, byte* edgeFlags, int flagCount, bool isHole)
     {
         XElement xmlNode = State<XElement>(node);
-        int vertexCount = ((string)xmlNode.Element("Vertices") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Length;
-        if (count < 3)
+        int vertexCount = (int?)xmlNode.Element("Vertices")?.Attribute("Count") ?? 0;
+        XElement lastFace = xmlNode.Elements("Face").LastOrDefault();
+        if (count < 3 || isHole && lastFace == null)
         {
             return OdResult.eInvalidInput;
         }
@@ -356,12 +357,12 @@ internal static unsafe class Module1
         {
             flagTexts[i] = edgeFlags[i].ToString();
         }
-        XElement face = new XElement("Face", new XAttribute("Indexes", string.Join(" ", indexTexts)));
+        XElement face = new XElement(isHole ? "Hole" : "Face", new XAttribute("Indexes", string.Join(" ", indexTexts)));
         if (flagCount > 0)
         {
             face.SetAttributeValue("EdgeFlags", string.Join(" ", flagTexts));
         }
-        xmlNode.Add(face);
+        (isHole ? lastFace : xmlNode).Add(face);
         return OdResult.eOk;
     }
 

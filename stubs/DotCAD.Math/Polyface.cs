@@ -7,6 +7,8 @@ namespace DotCAD.Math
     /// <summary>Points in the plane of a Polyface: X and Y along its axes, Z = 0.</summary>
     public class Point2DArray : List<Point>
     {
+        // the 3D points they were made from, given back as they were
+        internal PointArray Source;
     }
 
     /// <summary>The openings of a Polyface.</summary>
@@ -31,13 +33,18 @@ namespace DotCAD.Math
             this.points = points;
         }
 
-        /// <summary>The outline, then the points of each opening (back in 3D).</summary>
+        /// <summary>The outline, then the points of each opening (the 3D points it was made from, else back from the plane).</summary>
         public PointArray GetPoints()
         {
             PointArray all = new PointArray();
             all.AddRange(points);
             foreach (Point2DArray opening in openings)
             {
+                if (opening.Source != null)
+                {
+                    all.AddRange(opening.Source);
+                    continue;
+                }
                 foreach (Point p in opening)
                 {
                     all.Add(Point + XAxis * p.X + YAxis * p.Y);
@@ -50,6 +57,7 @@ namespace DotCAD.Math
         public Point2DArray CreateOpeningPoints(PointArray points)
         {
             Point2DArray plane = new Point2DArray();
+            plane.Source = points;
             foreach (Point p in points)
             {
                 plane.Add(ToPlane(p));
@@ -108,7 +116,8 @@ namespace DotCAD.Math
                 for (int j = 0; j < polygon.Count; j++)
                 {
                     Point b = plane[polygon[j]];
-                    if (best >= 0 && (b - a).Length >= (plane[polygon[best]] - a).Length)
+                    if (best >= 0 && (b - a).Length >= (plane[polygon[best]] - a).Length
+                        || !IsLocallyInside(plane[polygon[(j + polygon.Count - 1) % polygon.Count]], b, plane[polygon[(j + 1) % polygon.Count]], a))
                     {
                         continue;
                     }
@@ -185,6 +194,17 @@ namespace DotCAD.Math
         private static double Side(Point a, Point b, Point p)
         {
             return (b.X - a.X) * (p.Y - a.Y) - (b.Y - a.Y) * (p.X - a.X);
+        }
+
+        // whether p lies inside the ring at its corner prev - v - next (counter-clockwise); a vertex of a bridge stands
+        // twice in the ring, and only one of its corners faces p
+        private static bool IsLocallyInside(Point prev, Point v, Point next, Point p)
+        {
+            if (Side(prev, v, next) > 0)
+            {
+                return Side(prev, v, p) >= 0 && Side(v, next, p) >= 0;
+            }
+            return Side(prev, v, p) >= 0 || Side(v, next, p) >= 0;
         }
 
         // whether the segment a - b passes through a vertex of the ring or crosses an edge that does not end at a or b

@@ -170,11 +170,12 @@ namespace RebroLinkBimRv.Tests
         }
 
         [Fact]
-        public void AMeshFaceWithAnOpeningIsRevisedIntoTriangles()
+        public void AMeshFaceWithOpeningsIsRevisedIntoTriangles()
         {
+            // 100 by 100 mm, less two openings of 10 by 10 mm
             RevitPolygonMesh plate = (RevitPolygonMesh)TestFiles.Geometries(
-                "<PolygonMesh><Mesh Vertexs='-100,-100,0 100,-100,0 100,100,0 -100,100,0 -50,-50,0 50,-50,0 50,50,0 -50,50,0'>" +
-                "<Face Indexes='0 1 2 3'><Inside Indexes='4 5 6 7'/></Face></Mesh></PolygonMesh>")[0];
+                "<PolygonMesh><Mesh Vertexs='0,0,0 100,0,0 100,100,0 0,100,0 60,34,0 70,34,0 70,44,0 60,44,0 56,69,0 66,69,0 66,79,0 56,79,0'>" +
+                "<Face Indexes='0 1 2 3'><Inside Indexes='4 5 6 7'/><Inside Indexes='8 9 10 11'/></Face></Mesh></PolygonMesh>")[0];
             XElement saved;
             ulong shapeId = 0;
             using (BimRvBmFamilyDatabase family = new BimRvBmFamilyDatabase())
@@ -189,12 +190,16 @@ namespace RebroLinkBimRv.Tests
                 saved = TestFiles.Save(family);
             }
             XElement polyMesh = TestFiles.Element(saved, shapeId).Element("PolyMesh");
-            XElement[] faces = polyMesh.Elements("Face").ToArray();
-            Assert.Equal(8, ((string)polyMesh.Element("Vertices")).Split(' ').Length);
-            Assert.Equal(8, faces.Length);
-            Assert.All(faces, face => Assert.Equal(3, ((string)face.Attribute("Indexes")).Split(' ').Length));
-            Assert.All(faces, face => Assert.Equal("1 1 1", (string)face.Attribute("EdgeFlags")));
-            Assert.Equal(Enumerable.Range(0, 8).Select(i => i.ToString()), faces.SelectMany(face => ((string)face.Attribute("Indexes")).Split(' ')).Distinct().OrderBy(i => i));
+            double[][] vertices = ((string)polyMesh.Element("Vertices")).Split(' ').Select(p => p.Split(',').Select(double.Parse).ToArray()).ToArray();
+            int[][] triangles = polyMesh.Elements("Face").Select(face => ((string)face.Attribute("Indexes")).Split(' ').Select(int.Parse).ToArray()).ToArray();
+            Assert.Equal(12, vertices.Length);
+            Assert.Equal(14, triangles.Length);
+            Assert.All(triangles, triangle => Assert.Equal(3, triangle.Length));
+            Assert.All(polyMesh.Elements("Face"), face => Assert.Equal("1 1 1", (string)face.Attribute("EdgeFlags")));
+            // each triangle turns counter-clockwise about Z, and together they cover the face less its openings
+            double[] areas = triangles.Select(t => ((vertices[t[1]][0] - vertices[t[0]][0]) * (vertices[t[2]][1] - vertices[t[0]][1]) - (vertices[t[2]][0] - vertices[t[0]][0]) * (vertices[t[1]][1] - vertices[t[0]][1])) / 2).ToArray();
+            Assert.All(areas, area => Assert.True(area > 0));
+            Assert.Equal(9800 / (304.8 * 304.8), areas.Sum(), 12);
         }
 
         [Fact]

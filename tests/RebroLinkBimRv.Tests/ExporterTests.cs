@@ -30,6 +30,13 @@ namespace RebroLinkBimRv.Tests
             return elements.Select(element => (string)element.Attribute(name)).ToArray();
         }
 
+        // the elements without their handles (shapes made in another order take other handles), in one order
+        private static string[] Content(XElement project)
+        {
+            project.Elements().Attributes("Handle").Remove();
+            return project.Elements().Select(element => element.ToString()).OrderBy(text => text).ToArray();
+        }
+
         // the shapes by their RebroGUID, each as its nodes' names
         private static Dictionary<string, string> Shapes(XElement project)
         {
@@ -53,6 +60,8 @@ namespace RebroLinkBimRv.Tests
             XElement duct = TestFiles.Elements(project, "DirectShape").Single(shape => (string)shape.Attribute("Category") == "-2008000");
             Assert.Equal(new[] { "{3C1A8F2E-6B7D-4E0A-9C51-2D4F6A8B0C13}", "SA-1", "Duct-SA", "https://example.com/duct" }, duct.Elements("Param").Select(value => (string)value));
             Assert.Equal(Values(parameters.Take(4), "Handle"), Values(duct.Elements("Param"), "Id"));
+            XElement fanCoilPlate = TestFiles.Elements(project, "DirectShape").Single(shape => (string)shape.Elements("Param").First() == "{9E2B4C6D-1F3A-4B5C-8D7E-6F0A1B2C3D4E}").Element("PolyMesh");
+            Assert.Equal("4 5 6 7", (string)fanCoilPlate.Element("Face").Element("Hole").Attribute("Indexes"));
         }
 
         [Fact]
@@ -71,29 +80,24 @@ namespace RebroLinkBimRv.Tests
         [Fact]
         public void SerialModeGivesTheSameProjectAsParallel()
         {
-            Func<XElement, string[]> content = project => project.Elements().Select(element =>
-            {
-                element.SetAttributeValue("Handle", null);
-                return element.ToString();
-            }).OrderBy(text => text).ToArray();
-            Assert.Equal(content(Export("")), content(Export("-serial")));
+            Assert.Equal(Content(Export("")), Content(Export("-serial")));
         }
 
         [Fact]
         public void APauseLeavesAPartialProjectThatTheNextRunFinishesWithoutRepeats()
         {
             string folder = Programs.CopyExamples();
-            string lines = Programs.RunWithTaskManager("Sample", "Pause 22", Program, Arguments(folder, ""));
+            // the 31st request is the step of the second shape
+            string lines = Programs.RunWithTaskManager("Sample", "Pause 31", Program, Arguments(folder, ""));
             Assert.Contains("RegisterSectionInfos|4\nSectionInfo|Reading the RebroLink file|%|0|False|True\n", lines);
             Assert.Contains("SetProgressSection|1|17\n", lines);
             Assert.EndsWith("End|Pause\n", lines);
             Assert.True(File.Exists(Path.Combine(folder, "Sample.pause")));
-            Assert.Equal(7, XElement.Load(Path.Combine(folder, "Sample.rvt")).Elements().Count());
+            Assert.Equal(2, TestFiles.Elements(XElement.Load(Path.Combine(folder, "Sample.rvt")), "DirectShape").Length);
 
             lines = Programs.RunWithTaskManager("Sample", "", Program, Arguments(folder, ""));
             Assert.EndsWith("SetProgressSection|2|100\nSetProgressSection|3|100\nEnd|OK\n", lines);
-            Func<XElement, string[]> classes = project => Values(project.Elements(), "Class").OrderBy(name => name).ToArray();
-            Assert.Equal(classes(Export("")), classes(XElement.Load(Path.Combine(folder, "Sample.rvt"))));
+            Assert.Equal(Content(Export("")), Content(XElement.Load(Path.Combine(folder, "Sample.rvt"))));
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,8 +24,7 @@ namespace RebroLinkBimRv.Tests
         {
             using (Process process = Start(program, arguments))
             {
-                process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000));
+                Finish(process);
                 return process.ExitCode;
             }
         }
@@ -35,12 +34,22 @@ namespace RebroLinkBimRv.Tests
         {
             using (Process taskManager = Start("TaskManager.exe", pipeName + " " + answer))
             {
-                Thread.Sleep(500);
                 Assert.Equal(0, Run(program, arguments));
-                string lines = taskManager.StandardOutput.ReadToEnd();
-                Assert.True(taskManager.WaitForExit(120000));
-                return lines;
+                return Finish(taskManager);
             }
+        }
+
+        // what the process printed, once it has ended (a process that hangs is killed and fails the test)
+        private static string Finish(Process process)
+        {
+            Task<string> output = process.StandardOutput.ReadToEndAsync();
+            bool hasExited = process.WaitForExit(120000);
+            if (!hasExited)
+            {
+                process.Kill();
+            }
+            Assert.True(hasExited);
+            return output.Result;
         }
 
         // the example files in a new folder

@@ -79,7 +79,7 @@ namespace RebroLinkBimRvCore
             return ToGNode(gNode, result);
         }
 
-        // ポリメッシュ: 頂点と、面ごとの頂点インデックスとエッジフラグ
+        // ポリメッシュ: 頂点と、面ごとの頂点インデックスとエッジフラグ、面の穴
         public static unsafe BimRvBmGPolyMesh CreatePolyMeshUseFacedTopology8(RevitPolygonMesh.Mesh revitMesh)
         {
             ExportLogger.WriteLine("BimRvBmGUtils::CreatePolyMeshUseFacedTopology8");
@@ -91,12 +91,10 @@ namespace RebroLinkBimRvCore
                 {
                     break;
                 }
-                int[] indexes = Enumerable.Range(0, revitFace.Count).Select(revitFace.GetIndex).ToArray();
-                byte[] edgeFlags = revitFace.EdgeFlags.Select(edgeFlag => (byte)edgeFlag).ToArray();
-                fixed (int* indexesPtr = indexes)
-                fixed (byte* edgeFlagsPtr = edgeFlags)
+                result = AppendFace(gNode, Enumerable.Range(0, revitFace.Count).Select(revitFace.GetIndex).ToArray(), revitFace.EdgeFlags.Select(edgeFlag => (byte)edgeFlag).ToArray(), false);
+                for (int i = 0; i < revitFace.CountOfInside && result == OdResult.eOk; i++)
                 {
-                    result = Module1.appendFace(gNode, indexesPtr, indexes.Length, edgeFlagsPtr, edgeFlags.Length);
+                    result = AppendFace(gNode, revitFace.GetIndexesOfInside(i).ToArray(), new byte[0], true);
                 }
             }
             if (!BimRvBmUtils.IsOk(result))
@@ -105,6 +103,15 @@ namespace RebroLinkBimRvCore
                 return null;
             }
             return new BimRvBmGPolyMesh(gNode);
+        }
+
+        private static unsafe OdResult AppendFace(VertexHandle* gNode, int[] indexes, byte[] edgeFlags, bool isHole)
+        {
+            fixed (int* indexesPtr = indexes)
+            fixed (byte* edgeFlagsPtr = edgeFlags)
+            {
+                return Module1.appendFace(gNode, indexesPtr, indexes.Length, edgeFlagsPtr, edgeFlags.Length, isHole);
+            }
         }
 
         internal static unsafe VertexHandle* NewGNode(string kind, BimRvBmObjectId materialId)

@@ -27,6 +27,7 @@ namespace RebroLinkBimRvCore
         }
 
         // エンジンの結果を判定し、失敗をログに残します。
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         internal static bool IsOk(OdResult result)
         {
             if (result != OdResult.eOk)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace RebroLinkBimRv
@@ -53,6 +54,7 @@ namespace RebroLinkBimRv
 		}
 
 		// シリアルデバッグモードでは次のタスクを実行し、結果がなければ false。並列では何もせず true
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ExecuteTaskForSerialDebugMode()
 		{
 			if (!isSerialDebugMode)
@@ -69,6 +71,7 @@ namespace RebroLinkBimRv
 		}
 
 		// 次の結果を待って受け取る。すべて受け取ったら false、取り消されたら isAbort が true
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool PopAtQueue(ref TItem item, ref bool isAbort)
 		{
 			try

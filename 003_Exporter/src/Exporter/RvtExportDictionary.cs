@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml.Linq;
 
 namespace RebroLinkBimRv
@@ -23,17 +23,21 @@ namespace RebroLinkBimRv
 		// 中断用ファイルを読み込んだか
 		public bool IsPauseLoaded { get; private set; }
 
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ContainsParameter(string key) { return parameterIds.ContainsKey(key); }
 		public ulong GetParameterId(string key) { return GetId(parameterIds, key); }
 		public void AddParameterId(string key, ulong id) { parameterIds[key] = id; }
 
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ContainsMaterial(uint color) { return materialIds.ContainsKey(color); }
 		public ulong GetMaterialId(uint color) { return GetId(materialIds, color); }
 		public void AddMaterialId(uint color, ulong id) { materialIds[color] = id; }
 
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ContainsLevel(int levelId) { return levelIds.ContainsKey(levelId); }
 		public void AddLevelId(int levelId, ulong id) { levelIds[levelId] = id; }
 
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool ContainsElement(int elementId) { return elementIds.ContainsKey(elementId); }
 		public void AddElementId(int elementId, ulong id) { elementIds[elementId] = id; }
 
@@ -47,6 +51,7 @@ namespace RebroLinkBimRv
 		}
 
 		// 中断用ファイルを保存する
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Save(string fileName)
 		{
 			XElement root = new XElement("RvtExportDictionary",
@@ -63,6 +68,7 @@ namespace RebroLinkBimRv
 		}
 
 		// 中断用ファイルを読み込む（読めなければ空のまま false）
+		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Load(string fileName)
 		{
 			Clear();

@@ -103,6 +103,7 @@ namespace RebroLinkBimRvCore
         }
 
         // 要素を追加します（値は名前と値の組）。失敗時は elementId が 0 のまま
+        [return: MarshalAs(UnmanagedType.U1)]
         internal unsafe bool AddElement(string className, BimRvBmGNodes gNodes, ref ulong elementId, params string[] values)
         {
             elementId = 0;

@@ -107,6 +107,7 @@ namespace RebroLinkBimRvCore
         }
 
         // 円弧と楕円弧
+        [return: MarshalAs(UnmanagedType.U1)]
         private unsafe bool CreateCurveElement(string kind, EllipseArc ellipseArc, ulong sketchPlaneId, ref ulong elementId)
         {
             ExportLogger.WriteLine("BimRvBmFamilyDatabase::CreateCurveElement(" + kind + ")");
@@ -125,6 +126,7 @@ namespace RebroLinkBimRvCore
         }
 
         // ノードひとつの要素を作成します（ノードがなければ失敗）
+        [return: MarshalAs(UnmanagedType.U1)]
         private bool CreateElement(string className, BimRvBmGNode gNode, ref ulong elementId, params string[] values)
         {
             elementId = 0;
