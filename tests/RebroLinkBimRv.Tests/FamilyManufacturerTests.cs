@@ -91,7 +91,7 @@ namespace RebroLinkBimRv.Tests
         {
             BimRvCore.Initialize();
             TaskMgrProcess.Initialize();
-            BimRvSetting.ProjectTemplatesFolder = Path.Combine(folder, "Templates") + "/";
+            BimRvSetting.ProjectTemplatesFolder = Path.Combine(TestFiles.BaseDirectory, "Templates") + "/";
             BimRvSetting.FamilyCacheFolder = folder;
             if (targets != "All")
             {
@@ -108,35 +108,25 @@ namespace RebroLinkBimRv.Tests
             return Directory.GetFiles(folder, "*.rfa").Select(file => Path.GetFileNameWithoutExtension(file).Split(' ')[0]).OrderBy(name => name).ToArray();
         }
 
-        private static string TemplatesFolder()
-        {
-            string folder = TestFiles.NewFolder();
-            Directory.CreateDirectory(Path.Combine(folder, "Templates"));
-            string template = File.ReadAllText(Path.Combine(TestFiles.BaseDirectory, "Templates", "MechanicalEquipment-Normal.rfa"));
-            File.WriteAllText(Path.Combine(folder, "Templates", "MechanicalEquipment-Normal.rfa"), template);
-            File.WriteAllText(Path.Combine(folder, "Templates", "ElectricalEquipment-OtherPanel.rfa"), template.Replace("Name=\"MechanicalEquipment\"", "Name=\"OtherPanel\""));
-            return folder;
-        }
-
         [Fact]
         public void DampersAndHiddenMeshesAreSkippedUnlessToldNotToAndOnlyTargetsAreMade()
         {
-            Assert.Equal(new[] { "Fan" }, Manufacture(TemplatesFolder(), "All", "All", false));
-            Assert.Equal(new[] { "Fan", "Panel" }, Manufacture(TemplatesFolder(), "{00000000-0000-0000-0000-00000000000A} {00000000-0000-0000-0000-00000000000C}", "All", true));
+            Assert.Equal(new[] { "Fan" }, Manufacture(TestFiles.NewFolder(), "All", "All", false));
+            Assert.Equal(new[] { "Fan", "Panel" }, Manufacture(TestFiles.NewFolder(), "{00000000-0000-0000-0000-00000000000A} {00000000-0000-0000-0000-00000000000C}", "All", true));
         }
 
         [Fact]
         public void TheMappingGivesTheCategoryAndSoTheTemplate()
         {
-            string folder = TemplatesFolder();
+            string folder = TestFiles.NewFolder();
             Manufacture(folder, "All", Mapping, true);
             XNamespace ns = "urn:schemas-taldevia-systems-com:default.root";
             string[] categories = Directory.GetFiles(folder, "*.xml").Where(file => !file.EndsWith("mapping.xml")).OrderBy(file => file)
                 .Select(file => (string)XElement.Load(file).Element(ns + "FamilyCategory")).ToArray();
             // the fan maps to electrical equipment; the unmapped damper and panel keep their families' categories
             Assert.Equal(new[] { "OST_MechanicalEquipment", "OST_ElectricalEquipment", "OST_ElectricalEquipment" }, categories);
-            Assert.Equal(new[] { "MechanicalEquipment", "OtherPanel", "OtherPanel" }, Directory.GetFiles(folder, "*.rfa").OrderBy(file => file)
-                .Select(file => (string)TestFiles.Elements(XElement.Load(file), "Family").Single().Attribute("Name")));
+            Assert.Equal(new[] { "-2001140", "-2001040", "-2001040" }, Directory.GetFiles(folder, "*.rfa").OrderBy(file => file)
+                .Select(file => (string)TestFiles.Elements(XElement.Load(file), "Family").Single().Attribute("Category")));
         }
 
         [Fact]
