@@ -87,7 +87,7 @@ namespace RebroLinkBimRv.Tests
             "</Parts></BunruiGroup></PartsMappings></root>";
 
         // the families that RfaSave makes of the parts above, in the program's order, by the families' names
-        private static string[] Manufacture(string folder, string targets, string mapping, bool isNotSkipCreate)
+        private static string[] Manufacture(string folder, string targets, string mapping, bool isNotSkipCreate, string parts = Parts)
         {
             BimRvCore.Initialize();
             TaskMgrProcess.Initialize();
@@ -103,7 +103,7 @@ namespace RebroLinkBimRv.Tests
                 File.WriteAllText(Path.Combine(folder, "mapping.xml"), mapping);
                 mapping = Path.Combine(folder, "mapping.xml");
             }
-            string rebroLinkFile = TestFiles.RebroLinkFile(folder, "parts.RebroLinkToRevit", Parts);
+            string rebroLinkFile = TestFiles.RebroLinkFile(folder, "parts.RebroLinkToRevit", parts);
             Assert.Equal(TaskMgrResult.OK, new FamilyManufacturer().RfaSave(rebroLinkFile, targets, mapping, "All", isNotSkipCreate));
             return Directory.GetFiles(folder, "*.rfa").Select(file => Path.GetFileNameWithoutExtension(file).Split(' ')[0]).OrderBy(name => name).ToArray();
         }
@@ -113,6 +113,13 @@ namespace RebroLinkBimRv.Tests
         {
             Assert.Equal(new[] { "Fan" }, Manufacture(TestFiles.NewFolder(), "All", "All", false));
             Assert.Equal(new[] { "Fan", "Panel" }, Manufacture(TestFiles.NewFolder(), "{00000000-0000-0000-0000-00000000000A} {00000000-0000-0000-0000-00000000000C}", "All", true));
+        }
+
+        [Fact]
+        public void AFamilyThatCannotBeMadeDoesNotStopTheOthers()
+        {
+            // B's spline has one point: its family can't be made, and C's is made after it
+            Assert.Contains("Panel", Manufacture(TestFiles.NewFolder(), "All", "All", true, Parts.Replace("<Line S='0,0,0' E='100,0,0'/>", "<NurbSpline Points='0,0,0' Weights='1'/>")));
         }
 
         [Fact]
@@ -141,6 +148,13 @@ namespace RebroLinkBimRv.Tests
             Assert.Equal("Fan", mapping.GetPartsMappingItem("Air", "Air\\Fan", false, "F-1", new Dictionary<string, string> { { "Parts.Maker", "Other" } }).TypeName);
             Assert.Equal(BuiltInCategory.OST_MechanicalEquipment, mapping.GetPartsMappingItem("Air", "Air\\Fan", false, "F-9", acme).FamilyCategory);
             Assert.Null(mapping.GetPartsMappingItem("Air", "Air\\Fan", true, "F-1", acme));
+
+            // a clone is a copy of its own: editing its items leaves the original as it was
+            mapping.DamperNote = false;
+            FamilyManufacturerMapping clone = mapping.Clone();
+            clone.GetPartsMappingItem("Air", "Air\\Fan", false, "F-1", acme).TypeName = "Edited";
+            Assert.Equal("ACME fan", mapping.GetPartsMappingItem("Air", "Air\\Fan", false, "F-1", acme).TypeName);
+            Assert.False(clone.DamperNote);
             Assert.False(mapping.OpenXMLFile(fileName + ".missing"));
         }
 

@@ -190,6 +190,7 @@ namespace RebroLinkBimRv
 		public void Copy(FamilyManufacturerMapping source)
 		{
 			string current;
+			this.DamperNote = source.DamperNote;
 			this.partsDictionary.Clear();
 			Dictionary<string, List<FamilyManufacturerMappingPartsItem>>.KeyCollection.Enumerator enumerator = source.partsDictionary.Keys.GetEnumerator();
 			try
@@ -198,7 +199,7 @@ namespace RebroLinkBimRv
 				{
 					current = enumerator.Current;
 					this.partsDictionary[current] = new List<FamilyManufacturerMappingPartsItem>();
-					this.partsDictionary[current].AddRange(source.partsDictionary[current]);
+					this.partsDictionary[current].AddRange(source.partsDictionary[current].ConvertAll(item => item.Clone()));
 				}
 			}
 			finally
