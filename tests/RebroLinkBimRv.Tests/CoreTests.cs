@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Xml.Linq;
 using RebroLinkBimRvCore;
 using RebroLinkBimRvCore.RevitEnum;
@@ -203,6 +206,30 @@ namespace RebroLinkBimRv.Tests
         }
 
         [Fact]
+        public void ALogLineThatCannotBeWrittenLeavesTheLogToTheOtherThreads()
+        {
+            ExportLogger.Initialize("CoreTests");
+            string logFilePath = (string)typeof(ExportLogger).GetField("logFilePath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            try
+            {
+                // a folder stands where the log file goes
+                Directory.CreateDirectory(logFilePath);
+                Assert.ThrowsAny<Exception>(() => ExportLogger.WriteLine("lost"));
+                Directory.Delete(logFilePath);
+                // another thread, as the exporter's workers log, still writes
+                Thread thread = new Thread(() => ExportLogger.WriteLine("written")) { IsBackground = true };
+                thread.Start();
+                Assert.True(thread.Join(10000));
+                Assert.Equal("written\r\n", File.ReadAllText(logFilePath));
+            }
+            finally
+            {
+                ExportLogger.Uninitialize();
+                File.Delete(logFilePath);
+            }
+        }
+
+        [Fact]
         public void ParameterInfosCompareCloneAndGiveTheirTypeIds()
         {
             BimRvParameterInfo info = new BimRvParameterInfo("HyperLink.Url", "Url", ParameterType.URL, BuiltInParameterGroup.PG_Retired, Guid1);
@@ -214,6 +241,11 @@ namespace RebroLinkBimRv.Tests
             Assert.Equal("autodesk.spec.string:url-2.0.0", info.SpecTypeId);
             Assert.Equal("", info.GroupTypeId);
             Assert.Equal("autodesk.parameter.group:data-1.0.0", clone.GroupTypeId);
+
+            // each type's spec id is one that the table the other way knows
+            Dictionary<string, string> parameterTypeOfSpecTypeId = (Dictionary<string, string>)typeof(ParameterTypeUtils).GetField("parameterTypeOfSpecTypeId", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.DoesNotContain(Enum.GetValues(typeof(ParameterType)).Cast<ParameterType>().Select(ParameterTypeUtils.GetSpecTypeId),
+                specTypeId => specTypeId != "" && !parameterTypeOfSpecTypeId.ContainsKey(specTypeId));
         }
     }
 }

@@ -105,33 +105,38 @@ namespace RebroLinkBimRvCore
 
             // ロック開始
             System.Threading.Monitor.Enter(@object);
-
-            // ファイルを開く
-            StreamWriter stream = new StreamWriter(logFilePath, true, System.Text.Encoding.UTF8);
-
-            // セクションを設定
-            string str_out = "";
-            for (int i=0; i < sectionLevel; i++)
+            try
             {
-                str_out += "\t";
-            }
-            str_out += text;
+                // ファイルを開く
+                using (StreamWriter stream = new StreamWriter(logFilePath, true, System.Text.Encoding.UTF8))
+                {
+                    // セクションを設定
+                    string str_out = "";
+                    for (int i=0; i < sectionLevel; i++)
+                    {
+                        str_out += "\t";
+                    }
+                    str_out += text;
 
-            // CRLFを付加するか？
-            if (isWrap == true)
+                    // CRLFを付加するか？
+                    if (isWrap == true)
+                    {
+                        // ログを改行
+                        str_out += "\r\n";
+                    }
+
+                    // ログを書き込む
+                    stream.Write(str_out);
+                    
+                    // ファイルを閉じる
+                    stream.Close();
+                }
+            }
+            finally
             {
-                // ログを改行
-                str_out += "\r\n";
+                // ロック解放
+                System.Threading.Monitor.Exit(@object);
             }
-
-            // ログを書き込む
-            stream.Write(str_out);
-            
-            // ファイルを閉じる
-            stream.Close();
-
-            // ロック解放
-            System.Threading.Monitor.Exit(@object);
 
             return true;
         }

@@ -74,237 +74,237 @@ namespace RebroLinkBimRvCore.RevitEnum
             
             specTypeIdOfParameterType["MultilineText"] = "autodesk.spec.aec:multilineText-2.0.0";
             
-            specTypeIdOfParameterType["HVACDensity"] = "autodesk.spec.aec.hvac:density-1.0.0";
+            specTypeIdOfParameterType["HVACDensity"] = "autodesk.spec.aec.hvac:density-2.0.0";
             
-            specTypeIdOfParameterType["HVACEnergy"] = "autodesk.spec.aec.energy:energy-1.0.0";
+            specTypeIdOfParameterType["HVACEnergy"] = "autodesk.spec.aec.energy:energy-2.0.0";
             
-            specTypeIdOfParameterType["HVACFriction"] = "autodesk.spec.aec.hvac:friction-1.0.0";
+            specTypeIdOfParameterType["HVACFriction"] = "autodesk.spec.aec.hvac:friction-2.0.0";
             
-            specTypeIdOfParameterType["HVACPower"] = "autodesk.spec.aec.hvac:power-1.0.0";
+            specTypeIdOfParameterType["HVACPower"] = "autodesk.spec.aec.hvac:power-2.0.0";
             
-            specTypeIdOfParameterType["HVACPowerDensity"] = "autodesk.spec.aec.hvac:powerDensity-1.0.0";
+            specTypeIdOfParameterType["HVACPowerDensity"] = "autodesk.spec.aec.hvac:powerDensity-2.0.0";
             
-            specTypeIdOfParameterType["HVACPressure"] = "autodesk.spec.aec.hvac:pressure-1.0.0";
+            specTypeIdOfParameterType["HVACPressure"] = "autodesk.spec.aec.hvac:pressure-2.0.0";
             
-            specTypeIdOfParameterType["HVACTemperature"] = "autodesk.spec.aec.hvac:temperature-1.0.0";
+            specTypeIdOfParameterType["HVACTemperature"] = "autodesk.spec.aec.hvac:temperature-2.0.0";
             
-            specTypeIdOfParameterType["HVACVelocity"] = "autodesk.spec.aec.hvac:velocity-1.0.0";
+            specTypeIdOfParameterType["HVACVelocity"] = "autodesk.spec.aec.hvac:velocity-2.0.0";
             
-            specTypeIdOfParameterType["HVACAirflow"] = "autodesk.spec.aec.hvac:airFlow-1.0.0";
+            specTypeIdOfParameterType["HVACAirflow"] = "autodesk.spec.aec.hvac:airFlow-2.0.0";
             
-            specTypeIdOfParameterType["HVACDuctSize"] = "autodesk.spec.aec.hvac:ductSize-1.0.0";
+            specTypeIdOfParameterType["HVACDuctSize"] = "autodesk.spec.aec.hvac:ductSize-2.0.0";
             
-            specTypeIdOfParameterType["HVACCrossSection"] = "autodesk.spec.aec.hvac:crossSection-1.0.0";
+            specTypeIdOfParameterType["HVACCrossSection"] = "autodesk.spec.aec.hvac:crossSection-2.0.0";
             
-            specTypeIdOfParameterType["HVACHeatGain"] = "autodesk.spec.aec.hvac:heatGain-1.0.0";
+            specTypeIdOfParameterType["HVACHeatGain"] = "autodesk.spec.aec.hvac:heatGain-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalCurrent"] = "autodesk.spec.aec.electrical:current-1.0.0";
+            specTypeIdOfParameterType["ElectricalCurrent"] = "autodesk.spec.aec.electrical:current-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalPotential"] = "autodesk.spec.aec.electrical:potential-1.0.0";
+            specTypeIdOfParameterType["ElectricalPotential"] = "autodesk.spec.aec.electrical:potential-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalFrequency"] = "autodesk.spec.aec.electrical:frequency-1.0.0";
+            specTypeIdOfParameterType["ElectricalFrequency"] = "autodesk.spec.aec.electrical:frequency-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalIlluminance"] = "autodesk.spec.aec.electrical:illuminance-1.0.0";
+            specTypeIdOfParameterType["ElectricalIlluminance"] = "autodesk.spec.aec.electrical:illuminance-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalLuminousFlux"] = "autodesk.spec.aec.electrical:luminousFlux-1.0.0";
+            specTypeIdOfParameterType["ElectricalLuminousFlux"] = "autodesk.spec.aec.electrical:luminousFlux-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalPower"] = "autodesk.spec.aec.electrical:power-1.0.0";
+            specTypeIdOfParameterType["ElectricalPower"] = "autodesk.spec.aec.electrical:power-2.0.0";
             
-            specTypeIdOfParameterType["HVACRoughness"] = "autodesk.spec.aec.hvac:roughness-1.0.0";
+            specTypeIdOfParameterType["HVACRoughness"] = "autodesk.spec.aec.hvac:roughness-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalApparentPower"] = "autodesk.spec.aec.electrical:apparentPower-1.0.0";
+            specTypeIdOfParameterType["ElectricalApparentPower"] = "autodesk.spec.aec.electrical:apparentPower-2.0.0";
             
-            specTypeIdOfParameterType["ElectricalPowerDensity"] = "autodesk.spec.aec.electrical:powerDensity-1.0.0";
+            specTypeIdOfParameterType["ElectricalPowerDensity"] = "autodesk.spec.aec.electrical:powerDensity-2.0.0";
             
-            specTypeIdOfParameterType["PipingDensity"] = "autodesk.spec.aec.piping:density-1.0.0";
+            specTypeIdOfParameterType["PipingDensity"] = "autodesk.spec.aec.piping:density-2.0.0";
             
-            specTypeIdOfParameterType["PipingFlow"] = "autodesk.spec.aec.piping:flow-1.0.0";
+            specTypeIdOfParameterType["PipingFlow"] = "autodesk.spec.aec.piping:flow-2.0.0";
             
-            specTypeIdOfParameterType["PipingFriction"] = "autodesk.spec.aec.piping:friction-1.0.0";
+            specTypeIdOfParameterType["PipingFriction"] = "autodesk.spec.aec.piping:friction-2.0.0";
             
-            specTypeIdOfParameterType["PipingPressure"] = "autodesk.spec.aec.piping:pressure-1.0.0";
+            specTypeIdOfParameterType["PipingPressure"] = "autodesk.spec.aec.piping:pressure-2.0.0";
             
-            specTypeIdOfParameterType["PipingTemperature"] = "autodesk.spec.aec.piping:temperature-1.0.0";
+            specTypeIdOfParameterType["PipingTemperature"] = "autodesk.spec.aec.piping:temperature-2.0.0";
             
-            specTypeIdOfParameterType["PipingVelocity"] = "autodesk.spec.aec.piping:velocity-1.0.0";
+            specTypeIdOfParameterType["PipingVelocity"] = "autodesk.spec.aec.piping:velocity-2.0.0";
             
-            specTypeIdOfParameterType["PipingViscosity"] = "autodesk.spec.aec.piping:viscosity-1.0.0";
+            specTypeIdOfParameterType["PipingViscosity"] = "autodesk.spec.aec.piping:viscosity-2.0.0";
             
-            specTypeIdOfParameterType["PipeSize"] = "autodesk.spec.aec.piping:pipeSize-1.0.0";
+            specTypeIdOfParameterType["PipeSize"] = "autodesk.spec.aec.piping:pipeSize-2.0.0";
             
-            specTypeIdOfParameterType["PipingRoughness"] = "autodesk.spec.aec.piping:roughness-1.0.0";
+            specTypeIdOfParameterType["PipingRoughness"] = "autodesk.spec.aec.piping:roughness-2.0.0";
             
-            specTypeIdOfParameterType["Stress"] = "autodesk.spec.aec.structural:stress-1.0.0";
+            specTypeIdOfParameterType["Stress"] = "autodesk.spec.aec.structural:stress-2.0.0";
             
-            specTypeIdOfParameterType["UnitWeight"] = "autodesk.spec.aec.structural:unitWeight-1.0.0";
+            specTypeIdOfParameterType["UnitWeight"] = "autodesk.spec.aec.structural:unitWeight-2.0.0";
             
-            specTypeIdOfParameterType["ThermalExpansion"] = "autodesk.spec.aec.structural:thermalExpansionCoefficient-1.0.0";
+            specTypeIdOfParameterType["ThermalExpansion"] = "autodesk.spec.aec.structural:thermalExpansionCoefficient-2.0.0";
             
-            specTypeIdOfParameterType["LinearMoment"] = "autodesk.spec.aec.structural:linearMoment-1.0.0";
+            specTypeIdOfParameterType["LinearMoment"] = "autodesk.spec.aec.structural:linearMoment-2.0.0";
             
-            specTypeIdOfParameterType["ForcePerLength"] = "autodesk.spec.aec.structural:pointSpringCoefficient-1.0.0";
+            specTypeIdOfParameterType["ForcePerLength"] = "autodesk.spec.aec.structural:pointSpringCoefficient-2.0.0";
 
-            specTypeIdOfParameterType["ForceLengthPerAngle"] = "autodesk.spec.aec.structural:rotationalPointSpringCoefficient-1.0.0";
+            specTypeIdOfParameterType["ForceLengthPerAngle"] = "autodesk.spec.aec.structural:rotationalPointSpringCoefficient-2.0.0";
 
-            specTypeIdOfParameterType["LinearForcePerLength"] = "autodesk.spec.aec.structural:lineSpringCoefficient-1.0.0";
+            specTypeIdOfParameterType["LinearForcePerLength"] = "autodesk.spec.aec.structural:lineSpringCoefficient-2.0.0";
 
-            specTypeIdOfParameterType["LinearForceLengthPerAngle"] = "autodesk.spec.aec.structural:rotationalLineSpringCoefficient-1.0.0";
+            specTypeIdOfParameterType["LinearForceLengthPerAngle"] = "autodesk.spec.aec.structural:rotationalLineSpringCoefficient-2.0.0";
 
-            specTypeIdOfParameterType["AreaForcePerLength"] = "autodesk.spec.aec.structural:areaSpringCoefficient-1.0.0";
+            specTypeIdOfParameterType["AreaForcePerLength"] = "autodesk.spec.aec.structural:areaSpringCoefficient-2.0.0";
 
-            specTypeIdOfParameterType["PipingVolume"] = "autodesk.spec.aec.piping:volume-1.0.0";
+            specTypeIdOfParameterType["PipingVolume"] = "autodesk.spec.aec.piping:volume-2.0.0";
 
-            specTypeIdOfParameterType["HVACViscosity"] = "autodesk.spec.aec.hvac:viscosity-1.0.0";
+            specTypeIdOfParameterType["HVACViscosity"] = "autodesk.spec.aec.hvac:viscosity-2.0.0";
 
-            specTypeIdOfParameterType["HVACCoefficientOfHeatTransfer"] = "autodesk.spec.aec.energy:heatTransferCoefficient-1.0.0";
+            specTypeIdOfParameterType["HVACCoefficientOfHeatTransfer"] = "autodesk.spec.aec.energy:heatTransferCoefficient-2.0.0";
 
-            specTypeIdOfParameterType["HVACAirflowDensity"] = "autodesk.spec.aec.hvac:airFlowDensity-1.0.0";
+            specTypeIdOfParameterType["HVACAirflowDensity"] = "autodesk.spec.aec.hvac:airFlowDensity-2.0.0";
 
-            specTypeIdOfParameterType["Slope"] = "autodesk.spec.aec:slope-1.0.0";
+            specTypeIdOfParameterType["Slope"] = "autodesk.spec.aec:slope-2.0.0";
 
-            specTypeIdOfParameterType["HVACCoolingLoad"] = "autodesk.spec.aec.hvac:coolingLoad-1.0.0";
+            specTypeIdOfParameterType["HVACCoolingLoad"] = "autodesk.spec.aec.hvac:coolingLoad-2.0.0";
 
-            specTypeIdOfParameterType["HVACCoolingLoadDividedByArea"] = "autodesk.spec.aec.hvac:coolingLoadDividedByArea-1.0.0";
+            specTypeIdOfParameterType["HVACCoolingLoadDividedByArea"] = "autodesk.spec.aec.hvac:coolingLoadDividedByArea-2.0.0";
 
-            specTypeIdOfParameterType["HVACCoolingLoadDividedByVolume"] = "autodesk.spec.aec.hvac:coolingLoadDividedByVolume-1.0.0";
+            specTypeIdOfParameterType["HVACCoolingLoadDividedByVolume"] = "autodesk.spec.aec.hvac:coolingLoadDividedByVolume-2.0.0";
 
-            specTypeIdOfParameterType["HVACHeatingLoad"] = "autodesk.spec.aec.hvac:heatingLoad-1.0.0";
+            specTypeIdOfParameterType["HVACHeatingLoad"] = "autodesk.spec.aec.hvac:heatingLoad-2.0.0";
 
-            specTypeIdOfParameterType["HVACHeatingLoadDividedByArea"] = "autodesk.spec.aec.hvac:heatingLoadDividedByArea-1.0.0";
+            specTypeIdOfParameterType["HVACHeatingLoadDividedByArea"] = "autodesk.spec.aec.hvac:heatingLoadDividedByArea-2.0.0";
 
-            specTypeIdOfParameterType["HVACHeatingLoadDividedByVolume"] = "autodesk.spec.aec.hvac:heatingLoadDividedByVolume-1.0.0";
+            specTypeIdOfParameterType["HVACHeatingLoadDividedByVolume"] = "autodesk.spec.aec.hvac:heatingLoadDividedByVolume-2.0.0";
 
-            specTypeIdOfParameterType["HVACAirflowDividedByVolume"] = "autodesk.spec.aec.hvac:airFlowDividedByVolume-1.0.0";
+            specTypeIdOfParameterType["HVACAirflowDividedByVolume"] = "autodesk.spec.aec.hvac:airFlowDividedByVolume-2.0.0";
 
-            specTypeIdOfParameterType["HVACAirflowDividedByCoolingLoad"] = "autodesk.spec.aec.hvac:airFlowDividedByCoolingLoad-1.0.0";
+            specTypeIdOfParameterType["HVACAirflowDividedByCoolingLoad"] = "autodesk.spec.aec.hvac:airFlowDividedByCoolingLoad-2.0.0";
 
-            specTypeIdOfParameterType["HVACAreaDividedByCoolingLoad"] = "autodesk.spec.aec.hvac:areaDividedByCoolingLoad-1.0.0";
+            specTypeIdOfParameterType["HVACAreaDividedByCoolingLoad"] = "autodesk.spec.aec.hvac:areaDividedByCoolingLoad-2.0.0";
 
-            specTypeIdOfParameterType["WireSize"] = "autodesk.spec.aec.electrical:wireDiameter-1.0.0";
+            specTypeIdOfParameterType["WireSize"] = "autodesk.spec.aec.electrical:wireDiameter-2.0.0";
 
-            specTypeIdOfParameterType["HVACSlope"] = "autodesk.spec.aec.hvac:slope-1.0.0";
+            specTypeIdOfParameterType["HVACSlope"] = "autodesk.spec.aec.hvac:slope-2.0.0";
 
-            specTypeIdOfParameterType["PipingSlope"] = "autodesk.spec.aec.piping:slope-1.0.0";
+            specTypeIdOfParameterType["PipingSlope"] = "autodesk.spec.aec.piping:slope-2.0.0";
 
-            specTypeIdOfParameterType["Currency"] = "autodesk.spec.measurable:currency-1.0.0";
+            specTypeIdOfParameterType["Currency"] = "autodesk.spec.measurable:currency-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalEfficacy"] = "autodesk.spec.aec.electrical:efficacy-1.0.0";
+            specTypeIdOfParameterType["ElectricalEfficacy"] = "autodesk.spec.aec.electrical:efficacy-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalWattage"] = "autodesk.spec.aec.electrical:wattage-1.0.0";
+            specTypeIdOfParameterType["ElectricalWattage"] = "autodesk.spec.aec.electrical:wattage-2.0.0";
 
-            specTypeIdOfParameterType["ColorTemperature"] = "autodesk.spec.aec.electrical:colorTemperature-1.0.0";
+            specTypeIdOfParameterType["ColorTemperature"] = "autodesk.spec.aec.electrical:colorTemperature-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalLuminousIntensity"] = "autodesk.spec.aec.electrical:luminousIntensity-1.0.0";
+            specTypeIdOfParameterType["ElectricalLuminousIntensity"] = "autodesk.spec.aec.electrical:luminousIntensity-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalLuminance"] = "autodesk.spec.aec.electrical:luminance-1.0.0";
+            specTypeIdOfParameterType["ElectricalLuminance"] = "autodesk.spec.aec.electrical:luminance-2.0.0";
 
-            specTypeIdOfParameterType["HVACAreaDividedByHeatingLoad"] = "autodesk.spec.aec.hvac:areaDividedByHeatingLoad-1.0.0";
+            specTypeIdOfParameterType["HVACAreaDividedByHeatingLoad"] = "autodesk.spec.aec.hvac:areaDividedByHeatingLoad-2.0.0";
 
-            specTypeIdOfParameterType["HVACFactor"] = "autodesk.spec.aec.hvac:factor-1.0.0";
+            specTypeIdOfParameterType["HVACFactor"] = "autodesk.spec.aec.hvac:factor-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalTemperature"] = "autodesk.spec.aec.electrical:temperature-1.0.0";
+            specTypeIdOfParameterType["ElectricalTemperature"] = "autodesk.spec.aec.electrical:temperature-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalCableTraySize"] = "autodesk.spec.aec.electrical:cableTraySize-1.0.0";
+            specTypeIdOfParameterType["ElectricalCableTraySize"] = "autodesk.spec.aec.electrical:cableTraySize-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalConduitSize"] = "autodesk.spec.aec.electrical:conduitSize-1.0.0";
+            specTypeIdOfParameterType["ElectricalConduitSize"] = "autodesk.spec.aec.electrical:conduitSize-2.0.0";
 
-            specTypeIdOfParameterType["ReinforcementVolume"] = "autodesk.spec.aec.structural:reinforcementVolume-1.0.0";
+            specTypeIdOfParameterType["ReinforcementVolume"] = "autodesk.spec.aec.structural:reinforcementVolume-2.0.0";
 
-            specTypeIdOfParameterType["ReinforcementLength"] = "autodesk.spec.aec.structural:reinforcementLength-1.0.0";
+            specTypeIdOfParameterType["ReinforcementLength"] = "autodesk.spec.aec.structural:reinforcementLength-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalDemandFactor"] = "autodesk.spec.aec.electrical:demandFactor-1.0.0";
+            specTypeIdOfParameterType["ElectricalDemandFactor"] = "autodesk.spec.aec.electrical:demandFactor-2.0.0";
 
-            specTypeIdOfParameterType["HVACDuctInsulationThickness"] = "autodesk.spec.aec.hvac:ductInsulationThickness-1.0.0";
+            specTypeIdOfParameterType["HVACDuctInsulationThickness"] = "autodesk.spec.aec.hvac:ductInsulationThickness-2.0.0";
 
-            specTypeIdOfParameterType["HVACDuctLiningThickness"] = "autodesk.spec.aec.hvac:ductLiningThickness-1.0.0";
+            specTypeIdOfParameterType["HVACDuctLiningThickness"] = "autodesk.spec.aec.hvac:ductLiningThickness-2.0.0";
 
-            specTypeIdOfParameterType["PipeInsulationThickness"] = "autodesk.spec.aec.piping:pipeInsulationThickness-1.0.0";
+            specTypeIdOfParameterType["PipeInsulationThickness"] = "autodesk.spec.aec.piping:pipeInsulationThickness-2.0.0";
 
-            specTypeIdOfParameterType["HVACThermalResistance"] = "autodesk.spec.aec.energy:thermalResistance-1.0.0";
+            specTypeIdOfParameterType["HVACThermalResistance"] = "autodesk.spec.aec.energy:thermalResistance-2.0.0";
 
-            specTypeIdOfParameterType["HVACThermalMass"] = "autodesk.spec.aec.energy:thermalMass-1.0.0";
+            specTypeIdOfParameterType["HVACThermalMass"] = "autodesk.spec.aec.energy:thermalMass-2.0.0";
 
-            specTypeIdOfParameterType["Acceleration"] = "autodesk.spec.aec.structural:acceleration-1.0.0";
+            specTypeIdOfParameterType["Acceleration"] = "autodesk.spec.aec.structural:acceleration-2.0.0";
 
-            specTypeIdOfParameterType["BarDiameter"] = "autodesk.spec.aec.structural:barDiameter-1.0.0";
+            specTypeIdOfParameterType["BarDiameter"] = "autodesk.spec.aec.structural:barDiameter-2.0.0";
 
-            specTypeIdOfParameterType["CrackWidth"] = "autodesk.spec.aec.structural:crackWidth-1.0.0";
+            specTypeIdOfParameterType["CrackWidth"] = "autodesk.spec.aec.structural:crackWidth-2.0.0";
 
-            specTypeIdOfParameterType["DisplacementDeflection"] = "autodesk.spec.aec.structural:displacement-1.0.0";
+            specTypeIdOfParameterType["DisplacementDeflection"] = "autodesk.spec.aec.structural:displacement-2.0.0";
 
-            specTypeIdOfParameterType["Energy"] = "autodesk.spec.aec.structural:energy-1.0.0";
+            specTypeIdOfParameterType["Energy"] = "autodesk.spec.aec.structural:energy-2.0.0";
 
-            specTypeIdOfParameterType["StructuralFrequency"] = "autodesk.spec.aec.structural:frequency-1.0.0";
+            specTypeIdOfParameterType["StructuralFrequency"] = "autodesk.spec.aec.structural:frequency-2.0.0";
 
-            specTypeIdOfParameterType["Mass"] = "autodesk.spec.aec.structural:mass-1.0.0";
+            specTypeIdOfParameterType["Mass"] = "autodesk.spec.aec.structural:mass-2.0.0";
 
-            specTypeIdOfParameterType["MassPerUnitLength"] = "autodesk.spec.aec.structural:massPerUnitLength-1.0.0";
+            specTypeIdOfParameterType["MassPerUnitLength"] = "autodesk.spec.aec.structural:massPerUnitLength-2.0.0";
 
-            specTypeIdOfParameterType["MomentOfInertia"] = "autodesk.spec.aec.structural:momentOfInertia-1.0.0";
+            specTypeIdOfParameterType["MomentOfInertia"] = "autodesk.spec.aec.structural:momentOfInertia-2.0.0";
 
-            specTypeIdOfParameterType["SurfaceArea"] = "autodesk.spec.aec.structural:surfaceAreaPerUnitLength-1.0.0";
+            specTypeIdOfParameterType["SurfaceArea"] = "autodesk.spec.aec.structural:surfaceAreaPerUnitLength-2.0.0";
 
-            specTypeIdOfParameterType["Period"] = "autodesk.spec.aec.structural:period-1.0.0";
+            specTypeIdOfParameterType["Period"] = "autodesk.spec.aec.structural:period-2.0.0";
 
-            specTypeIdOfParameterType["Pulsation"] = "autodesk.spec.aec.structural:pulsation-1.0.0";
+            specTypeIdOfParameterType["Pulsation"] = "autodesk.spec.aec.structural:pulsation-2.0.0";
 
-            specTypeIdOfParameterType["ReinforcementArea"] = "autodesk.spec.aec.structural:reinforcementArea-1.0.0";
+            specTypeIdOfParameterType["ReinforcementArea"] = "autodesk.spec.aec.structural:reinforcementArea-2.0.0";
 
-            specTypeIdOfParameterType["ReinforcementAreaPerUnitLength"] = "autodesk.spec.aec.structural:reinforcementAreaPerUnitLength-1.0.0";
+            specTypeIdOfParameterType["ReinforcementAreaPerUnitLength"] = "autodesk.spec.aec.structural:reinforcementAreaPerUnitLength-2.0.0";
 
-            specTypeIdOfParameterType["ReinforcementCover"] = "autodesk.spec.aec.structural:reinforcementCover-1.0.0";
+            specTypeIdOfParameterType["ReinforcementCover"] = "autodesk.spec.aec.structural:reinforcementCover-2.0.0";
 
-            specTypeIdOfParameterType["ReinforcementSpacing"] = "autodesk.spec.aec.structural:reinforcementSpacing-1.0.0";
+            specTypeIdOfParameterType["ReinforcementSpacing"] = "autodesk.spec.aec.structural:reinforcementSpacing-2.0.0";
 
-            specTypeIdOfParameterType["Rotation"] = "autodesk.spec.aec.structural:rotation-1.0.0";
+            specTypeIdOfParameterType["Rotation"] = "autodesk.spec.aec.structural:rotation-2.0.0";
 
-            specTypeIdOfParameterType["SectionArea"] = "autodesk.spec.aec.structural:sectionArea-1.0.0";
+            specTypeIdOfParameterType["SectionArea"] = "autodesk.spec.aec.structural:sectionArea-2.0.0";
 
-            specTypeIdOfParameterType["SectionDimension"] = "autodesk.spec.aec.structural:sectionDimension-1.0.0";
+            specTypeIdOfParameterType["SectionDimension"] = "autodesk.spec.aec.structural:sectionDimension-2.0.0";
 
-            specTypeIdOfParameterType["SectionModulus"] = "autodesk.spec.aec.structural:sectionModulus-1.0.0";
+            specTypeIdOfParameterType["SectionModulus"] = "autodesk.spec.aec.structural:sectionModulus-2.0.0";
 
-            specTypeIdOfParameterType["SectionProperty"] = "autodesk.spec.aec.structural:sectionProperty-1.0.0";
+            specTypeIdOfParameterType["SectionProperty"] = "autodesk.spec.aec.structural:sectionProperty-2.0.0";
 
-            specTypeIdOfParameterType["StructuralVelocity"] = "autodesk.spec.aec.structural:velocity-1.0.0";
+            specTypeIdOfParameterType["StructuralVelocity"] = "autodesk.spec.aec.structural:velocity-2.0.0";
 
-            specTypeIdOfParameterType["WarpingConstant"] = "autodesk.spec.aec.structural:warpingConstant-1.0.0";
+            specTypeIdOfParameterType["WarpingConstant"] = "autodesk.spec.aec.structural:warpingConstant-2.0.0";
 
-            specTypeIdOfParameterType["Weight"] = "autodesk.spec.aec.structural:weight-1.0.0";
+            specTypeIdOfParameterType["Weight"] = "autodesk.spec.aec.structural:weight-2.0.0";
 
-            specTypeIdOfParameterType["WeightPerUnitLength"] = "autodesk.spec.aec.structural:weightPerUnitLength-1.0.0";
+            specTypeIdOfParameterType["WeightPerUnitLength"] = "autodesk.spec.aec.structural:weightPerUnitLength-2.0.0";
 
-            specTypeIdOfParameterType["HVACThermalConductivity"] = "autodesk.spec.aec.energy:thermalConductivity-1.0.0";
+            specTypeIdOfParameterType["HVACThermalConductivity"] = "autodesk.spec.aec.energy:thermalConductivity-2.0.0";
 
-            specTypeIdOfParameterType["HVACSpecificHeat"] = "autodesk.spec.aec.energy:specificHeat-1.0.0";
+            specTypeIdOfParameterType["HVACSpecificHeat"] = "autodesk.spec.aec.energy:specificHeat-2.0.0";
 
-            specTypeIdOfParameterType["HVACSpecificHeatOfVaporization"] = "autodesk.spec.aec.energy:specificHeatOfVaporization-1.0.0";
+            specTypeIdOfParameterType["HVACSpecificHeatOfVaporization"] = "autodesk.spec.aec.energy:specificHeatOfVaporization-2.0.0";
 
-            specTypeIdOfParameterType["HVACPermeability"] = "autodesk.spec.aec.energy:permeability-1.0.0";
+            specTypeIdOfParameterType["HVACPermeability"] = "autodesk.spec.aec.energy:permeability-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalResistivity"] = "autodesk.spec.aec.electrical:resistivity-1.0.0";
+            specTypeIdOfParameterType["ElectricalResistivity"] = "autodesk.spec.aec.electrical:resistivity-2.0.0";
 
-            specTypeIdOfParameterType["MassDensity"] = "autodesk.spec.aec:massDensity-1.0.0";
+            specTypeIdOfParameterType["MassDensity"] = "autodesk.spec.aec:massDensity-2.0.0";
 
-            specTypeIdOfParameterType["MassPerUnitArea"] = "autodesk.spec.aec.structural:massPerUnitArea-1.0.0";
+            specTypeIdOfParameterType["MassPerUnitArea"] = "autodesk.spec.aec.structural:massPerUnitArea-2.0.0";
 
-            specTypeIdOfParameterType["PipeDimension"] = "autodesk.spec.aec.piping:pipeDimension-1.0.0";
+            specTypeIdOfParameterType["PipeDimension"] = "autodesk.spec.aec.piping:pipeDimension-2.0.0";
 
-            specTypeIdOfParameterType["PipeMass"] = "autodesk.spec.aec.piping:mass-1.0.0";
+            specTypeIdOfParameterType["PipeMass"] = "autodesk.spec.aec.piping:mass-2.0.0";
 
-            specTypeIdOfParameterType["PipeMassPerUnitLength"] = "autodesk.spec.aec.piping:pipeMassPerUnitLength-1.0.0";
+            specTypeIdOfParameterType["PipeMassPerUnitLength"] = "autodesk.spec.aec.piping:pipeMassPerUnitLength-2.0.0";
 
-            specTypeIdOfParameterType["HVACTemperatureDifference"] = "autodesk.spec.aec.hvac:temperatureDifference-1.0.0";
+            specTypeIdOfParameterType["HVACTemperatureDifference"] = "autodesk.spec.aec.hvac:temperatureDifference-2.0.0";
 
-            specTypeIdOfParameterType["PipingTemperatureDifference"] = "autodesk.spec.aec.piping:temperatureDifference-1.0.0";
+            specTypeIdOfParameterType["PipingTemperatureDifference"] = "autodesk.spec.aec.piping:temperatureDifference-2.0.0";
 
-            specTypeIdOfParameterType["ElectricalTemperatureDifference"] = "autodesk.spec.aec.electrical:temperatureDifference-1.0.0";
+            specTypeIdOfParameterType["ElectricalTemperatureDifference"] = "autodesk.spec.aec.electrical:temperatureDifference-2.0.0";
 
-            specTypeIdOfParameterType["TimeInterval"] = "autodesk.spec.aec:time-1.0.0";
+            specTypeIdOfParameterType["TimeInterval"] = "autodesk.spec.aec:time-2.0.0";
 
-            specTypeIdOfParameterType["Speed"] = "autodesk.spec.aec:speed-1.0.0";
+            specTypeIdOfParameterType["Speed"] = "autodesk.spec.aec:speed-2.0.0";
 
-            specTypeIdOfParameterType["Stationing"] = "autodesk.spec.aec.infrastructure:stationing-1.0.1";
+            specTypeIdOfParameterType["Stationing"] = "autodesk.spec.aec.infrastructure:stationing-2.0.0";
 
         }
         #endregion
