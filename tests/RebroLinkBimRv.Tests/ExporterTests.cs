@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using RebroLinkBimRvCore;
 using Xunit;
 
 namespace RebroLinkBimRv.Tests
@@ -75,6 +76,30 @@ namespace RebroLinkBimRv.Tests
             Dictionary<string, string> meshes = Shapes(Export("-mesh"));
             Assert.Equal("PolyMesh PolyMesh", meshes["{9E2B4C6D-1F3A-4B5C-8D7E-6F0A1B2C3D4E}"]);
             Assert.Equal("", meshes["{3C1A8F2E-6B7D-4E0A-9C51-2D4F6A8B0C13}"]);
+        }
+
+        [Fact]
+        public void ASolidOfSolidsThatCannotAllBeFormsBecomesItsMeshAlone()
+        {
+            // the second extrusion has no profile
+            string folder = TestFiles.NewFolder();
+            TestFiles.RebroLinkFile(folder, "Solids.RebroLinkToRevit", "<Element ID='1' CategoryID='-2001140' RebroGuid='{00000000-0000-0000-0000-000000000001}'><Solids>" +
+                "<Extrusion Vector='0,0,10'><Rectangle Center='0,0,0' Vector='1,0,0' YVector='0,1,0' Width='200' Height='200'/></Extrusion><Extrusion Vector='0,0,10'/>" +
+                "<PolygonMesh><Mesh Vertexs='0,0,0 100,0,0 0,100,0'><Face Indexes='0 1 2'/></Mesh></PolygonMesh></Solids></Element>");
+            Assert.Equal(0, Programs.Run(Program, "-i \"" + folder + "/Solids.RebroLinkToRevit\" \"" + folder + "/Solids.rvt\" -ip"));
+            Assert.Equal("PolyMesh", Shapes(XElement.Load(Path.Combine(folder, "Solids.rvt")))["{00000000-0000-0000-0000-000000000001}"]);
+        }
+
+        [Fact]
+        public void ALinkFileThatCannotBeReadEndsInAnErrorAndWritesNothing()
+        {
+            BimRvCore.Initialize();
+            TaskMgrProcess.Initialize();
+            BimRvSetting.ProjectTemplatesFolder = Path.Combine(TestFiles.BaseDirectory, "Templates") + "/";
+            string folder = TestFiles.NewFolder();
+            File.WriteAllText(Path.Combine(folder, "Sample.RebroLinkToRevit"), "not a RebroLink file");
+            Assert.Equal(TaskMgrResult.Error, new RvtExportFile(new RvtExportSettings()).RvtSave(Path.Combine(folder, "Sample.RebroLinkToRevit"), Path.Combine(folder, "Sample.rvt")));
+            Assert.False(File.Exists(Path.Combine(folder, "Sample.rvt")));
         }
 
         [Fact]

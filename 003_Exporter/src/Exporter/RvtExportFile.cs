@@ -179,6 +179,7 @@ namespace RebroLinkBimRv
 					GC.KeepAlive(this);
 					return TaskMgrResult.Cancel;
 				}
+				return TaskMgrResult.Error;
 			}
 
 			// ルートパーツを追加する
@@ -978,13 +979,19 @@ namespace RebroLinkBimRv
 					GC.KeepAlive(this);
 					return false;
 				}
+				// ひとつでも作れなければ、作った形状も加えない（元のメッシュにする）
+				BimRvBmGNodes solidGNodes = new BimRvBmGNodes();
 				foreach (RevitSolid revitBaseSolid in revitSolids.Solids)
 				{
-					if (!(CreateBrepGeometryQueue_AddGeometryCoreSolid(revitBaseSolid, elementMaterialObjectId, gNodes)))
+					if (!(CreateBrepGeometryQueue_AddGeometryCoreSolid(revitBaseSolid, elementMaterialObjectId, solidGNodes)))
 					{
 						GC.KeepAlive(this);
 						return false;
 					}
+				}
+				foreach (BimRvBmGNode gNode in solidGNodes)
+				{
+					gNodes.Add(gNode);
 				}
 				return true;
 			}
