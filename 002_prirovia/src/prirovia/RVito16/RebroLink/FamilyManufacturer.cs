@@ -344,8 +344,11 @@ namespace RebroLinkBimRv
                 fullFileName = null;
                 rfaFile = CreateFamily(revitFile.LoadFileFormatVersion, loadFamilyName, category, partType, revitParts.Geometries, false, revitParts.Connectors, parameterInfos, ref fullFileName);
 
-                if (rfaFile != null) rfaFile.SaveFile(fullFileName);
-                if (rfaFile != null) rfaFile.Dispose();
+                if (rfaFile != null)
+                {
+                    rfaFile.SaveFile(fullFileName);
+                    rfaFile.Dispose();
+                }
 
                 new FamilyManufacturerCacheInfo(Composer, Manufacturer, category, parameterInfos).Save(Path.GetDirectoryName(fullFileName) + "\\" + Path.GetFileNameWithoutExtension(fullFileName) + ".xml");
             }
