@@ -7,7 +7,7 @@ namespace RebroLinkBimRvCore
 {
     public abstract partial class BimRvBmDatabase
     {
-        public unsafe ListHandle* ToOdBmDatabase()
+        public unsafe OdBmDatabase* ToOdBmDatabase()
         {
             return this.databasePtr;
         }
@@ -51,11 +51,11 @@ namespace RebroLinkBimRvCore
         // データベースを解放します。
         protected unsafe virtual void ReleaseManagedObjects()
         {
-            ListHandle* database = this.databasePtr;
+            OdBmDatabase* database = this.databasePtr;
             if (database != null)
             {
                 Module1.release(database);
-                Module1.delete(database, (ulong)sizeof(ListHandle));
+                Module1.delete(database, (ulong)sizeof(OdBmDatabase));
                 this.databasePtr = null;
             }
         }
@@ -107,7 +107,7 @@ namespace RebroLinkBimRvCore
         internal unsafe bool AddElement(string className, BimRvBmGNodes gNodes, ref ulong elementId, params string[] values)
         {
             elementId = 0;
-            DataBlock* elementPtr = null;
+            OdBmElement* elementPtr = null;
             OdResult result = Module1.addElement(this.databasePtr, className, &elementPtr);
             for (int i = 0; result == OdResult.eOk && i < values.Length; i += 2)
             {

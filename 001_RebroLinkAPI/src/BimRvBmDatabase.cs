@@ -12,12 +12,12 @@ namespace RebroLinkBimRvCore
 {
     public abstract partial class BimRvBmDatabase : IDisposable
     {
-        protected unsafe ContextBlock* services;
+        protected unsafe OdBmHostAppServices* services;
 
         /// <summary>
         /// プロジェクトデータベース
         /// </summary>
-        private unsafe ListHandle* databasePtr;
+        private unsafe OdBmDatabase* databasePtr;
 
         // BimRvBmDatabase のデフォルトコンストラクタ
         public unsafe BimRvBmDatabase()

@@ -5,7 +5,7 @@ namespace RebroLinkBimRvCore
 
     public partial class BimRvBmElement
     {
-        public unsafe BimRvBmElement(DataBlock* sourceElementPtr)
+        public unsafe BimRvBmElement(OdBmElement* sourceElementPtr)
         {
             this.pElement = sourceElementPtr;
         }
@@ -13,11 +13,11 @@ namespace RebroLinkBimRvCore
         // 要素を解放します。
         private unsafe void ayw()
         {
-            DataBlock* elementPtr = this.pElement;
+            OdBmElement* elementPtr = this.pElement;
             if (elementPtr != null)
             {
                 Module1.release(elementPtr);
-                Module1.delete(elementPtr, (ulong)sizeof(DataBlock));
+                Module1.delete(elementPtr, (ulong)sizeof(OdBmElement));
                 this.pElement = null;
             }
         }

@@ -7,7 +7,7 @@ namespace RebroLinkBimRvCore
 
     public partial class BimRvBmElement : IDisposable
     {
-        protected unsafe DataBlock* pElement;
+        protected unsafe OdBmElement* pElement;
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {

@@ -6,7 +6,7 @@ namespace RebroLinkBimRvCore
 {
     public class BimRvBmExtrusionElem : BimRvBmGenSweep
     {
-        public unsafe BimRvBmExtrusionElem(DataBlock* sourceElementPtr)
+        public unsafe BimRvBmExtrusionElem(OdBmElement* sourceElementPtr)
             :
             base(sourceElementPtr)
         {

@@ -2,7 +2,7 @@ namespace RebroLinkBimRvCore
 {
     public class BimRvBmFamily : BimRvBmElement
     {
-        public unsafe BimRvBmFamily(DataBlock* sourceElementPtr)
+        public unsafe BimRvBmFamily(OdBmElement* sourceElementPtr)
             :
             base(sourceElementPtr)
         {

@@ -18,7 +18,7 @@ namespace RebroLinkBimRvCore
         {
             ExportLogger.WriteLine("BimRvBmFamilyDatabase::CreateSketchPlane");
             ExportLogger.EnterSection();
-            VertexHandle* gNode = Module1.newGNode("Plane");
+            OdBmGNode* gNode = Module1.newGNode("Plane");
             BimRvBmGUtils.SetPoint(gNode, "Origin", origin, true);
             BimRvBmGUtils.SetPoint(gNode, "XVector", xVector.Unit(), false);
             BimRvBmGUtils.SetPoint(gNode, "YVector", yVector.Unit(), false);
@@ -53,7 +53,7 @@ namespace RebroLinkBimRvCore
         {
             ExportLogger.WriteLine("BimRvBmFamilyDatabase::CreateCurveElement(Line)");
             ExportLogger.EnterSection();
-            VertexHandle* gNode = Module1.newGNode("Line");
+            OdBmGNode* gNode = Module1.newGNode("Line");
             BimRvBmGUtils.SetPoint(gNode, "Start", line.S, true);
             BimRvBmGUtils.SetPoint(gNode, "End", line.E, true);
             bool isOk = this.CreateElement("CurveElement", BimRvBmGUtils.ToGNode(gNode, OdResult.eOk), ref elementId, "SketchPlane", sketchPlaneId.ToString());
@@ -69,7 +69,7 @@ namespace RebroLinkBimRvCore
         {
             ExportLogger.WriteLine("BimRvBmFamilyDatabase::CreateCurveElement(NurbSpline)");
             ExportLogger.EnterSection();
-            VertexHandle* gNode = Module1.newGNode("NurbSpline");
+            OdBmGNode* gNode = Module1.newGNode("NurbSpline");
             OdResult result = BimRvBmGUtils.AppendPoints(gNode, "ControlPoints", points, false);
             Module1.setValue(gNode, "Weights", string.Join(" ", weights.Select(XmlConvert.ToString)));
             bool isOk = this.CreateElement("CurveElement", BimRvBmGUtils.ToGNode(gNode, result), ref elementId);
@@ -112,7 +112,7 @@ namespace RebroLinkBimRvCore
         {
             ExportLogger.WriteLine("BimRvBmFamilyDatabase::CreateCurveElement(" + kind + ")");
             ExportLogger.EnterSection();
-            VertexHandle* gNode = Module1.newGNode(kind);
+            OdBmGNode* gNode = Module1.newGNode(kind);
             BimRvBmGUtils.SetPoint(gNode, "Center", ellipseArc.Center, true);
             BimRvBmGUtils.SetPoint(gNode, "XVector", ellipseArc.Vector.Unit(), false);
             BimRvBmGUtils.SetPoint(gNode, "YVector", ellipseArc.YVector.Unit(), false);

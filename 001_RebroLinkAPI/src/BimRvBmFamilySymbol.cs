@@ -2,7 +2,7 @@ namespace RebroLinkBimRvCore
 {
     public class BimRvBmFamilySymbol : BimRvBmElement
     {
-        public unsafe BimRvBmFamilySymbol(DataBlock* sourceElementPtr)
+        public unsafe BimRvBmFamilySymbol(OdBmElement* sourceElementPtr)
             :
             base(sourceElementPtr)
         {

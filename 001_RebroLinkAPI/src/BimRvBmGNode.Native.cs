@@ -4,7 +4,7 @@ namespace RebroLinkBimRvCore
 
     public partial class BimRvBmGNode
     {
-        public unsafe BimRvBmGNode(VertexHandle* pGNode)
+        public unsafe BimRvBmGNode(OdBmGNode* pGNode)
         {
             this.pGNode = pGNode;
         }
@@ -12,11 +12,11 @@ namespace RebroLinkBimRvCore
         // ノードを解放します。
         private unsafe void ayy()
         {
-            VertexHandle* gNodePtr = this.pGNode;
+            OdBmGNode* gNodePtr = this.pGNode;
             if (gNodePtr != null)
             {
                 Module1.release(gNodePtr);
-                Module1.delete(gNodePtr, (ulong)sizeof(VertexHandle));
+                Module1.delete(gNodePtr, (ulong)sizeof(OdBmGNode));
                 this.pGNode = null;
             }
         }
@@ -27,7 +27,7 @@ namespace RebroLinkBimRvCore
             GC.KeepAlive(this);
         }
 
-        public unsafe VertexHandle* ToOdBmGNode()
+        public unsafe OdBmGNode* ToOdBmGNode()
         {
             return this.pGNode;
         }

@@ -7,7 +7,7 @@ namespace RebroLinkBimRvCore
 
     public partial class BimRvBmGNode : IDisposable
     {
-        protected unsafe VertexHandle* pGNode;
+        protected unsafe OdBmGNode* pGNode;
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {

@@ -5,7 +5,7 @@ namespace RebroLinkBimRvCore
 
     public class BimRvBmGPolyMesh : BimRvBmGNode
     {
-        public unsafe BimRvBmGPolyMesh(VertexHandle* pGNode) : base(pGNode)
+        public unsafe BimRvBmGPolyMesh(OdBmGNode* pGNode) : base(pGNode)
         {
         }
     }

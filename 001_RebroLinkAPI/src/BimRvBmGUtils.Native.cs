@@ -11,7 +11,7 @@ namespace RebroLinkBimRvCore
         public static unsafe BimRvBmGNode CreateExtrusionGeometry(RevitExtrusion revitExtrusion, BimRvBmObjectId materialId)
         {
             ExportLogger.WriteLine("BimRvBmGUtils::CreateExtrusionGeometry");
-            VertexHandle* gNode = NewGNode("Extrusion", materialId);
+            OdBmGNode* gNode = NewGNode("Extrusion", materialId);
             OdResult result = AppendLoops(gNode, "Profile", revitExtrusion.Loops);
             if (result == OdResult.eOk)
             {
@@ -24,7 +24,7 @@ namespace RebroLinkBimRvCore
         public static unsafe BimRvBmGNode CreateRevolutionGeometry(RevitRevolution revitRevolution, BimRvBmObjectId materialId)
         {
             ExportLogger.WriteLine("BimRvBmGUtils::CreateRevolutionGeometry");
-            VertexHandle* gNode = NewGNode("Revolution", materialId);
+            OdBmGNode* gNode = NewGNode("Revolution", materialId);
             OdResult result = AppendLoops(gNode, "Profile", revitRevolution.Loops);
             if (result == OdResult.eOk)
             {
@@ -40,7 +40,7 @@ namespace RebroLinkBimRvCore
         public static unsafe BimRvBmGNode CreateBlendGeometry(RevitBlend revitBlend, BimRvBmObjectId materialId)
         {
             ExportLogger.WriteLine("BimRvBmGUtils::CreateBlendGeometry");
-            VertexHandle* gNode = NewGNode("Blend", materialId);
+            OdBmGNode* gNode = NewGNode("Blend", materialId);
             OdResult result = AppendLoops(gNode, "Bottom", new List<RevitLoop> { revitBlend.BottomLoop });
             if (result == OdResult.eOk)
             {
@@ -53,7 +53,7 @@ namespace RebroLinkBimRvCore
         public static unsafe BimRvBmGNode CreateSweepGeometry(RevitSweep revitSweep, BimRvBmObjectId materialId)
         {
             ExportLogger.WriteLine("BimRvBmGUtils::CreateSweepGeometry");
-            VertexHandle* gNode = NewGNode("Sweep", materialId);
+            OdBmGNode* gNode = NewGNode("Sweep", materialId);
             OdResult result = AppendLoops(gNode, "Profile", revitSweep.Loops);
             if (result == OdResult.eOk)
             {
@@ -66,7 +66,7 @@ namespace RebroLinkBimRvCore
         public static unsafe BimRvBmGNode CreateSweptBlendGeometry(RevitSweptBlend revitSweptBlend, BimRvBmObjectId materialId)
         {
             ExportLogger.WriteLine("BimRvBmGUtils::CreateSweptBlendGeometry");
-            VertexHandle* gNode = NewGNode("SweptBlend", materialId);
+            OdBmGNode* gNode = NewGNode("SweptBlend", materialId);
             OdResult result = AppendLoops(gNode, "Bottom", new List<RevitLoop> { revitSweptBlend.BottomLoop });
             if (result == OdResult.eOk)
             {
@@ -83,7 +83,7 @@ namespace RebroLinkBimRvCore
         public static unsafe BimRvBmGPolyMesh CreatePolyMeshUseFacedTopology8(RevitPolygonMesh.Mesh revitMesh)
         {
             ExportLogger.WriteLine("BimRvBmGUtils::CreatePolyMeshUseFacedTopology8");
-            VertexHandle* gNode = Module1.newGNode("PolyMesh");
+            OdBmGNode* gNode = Module1.newGNode("PolyMesh");
             OdResult result = AppendPoints(gNode, "Vertices", revitMesh.Vertexs, false);
             foreach (RevitPolygonMesh.Mesh.Face revitFace in revitMesh.Faces)
             {
@@ -105,7 +105,7 @@ namespace RebroLinkBimRvCore
             return new BimRvBmGPolyMesh(gNode);
         }
 
-        private static unsafe OdResult AppendFace(VertexHandle* gNode, int[] indexes, byte[] edgeFlags, bool isHole)
+        private static unsafe OdResult AppendFace(OdBmGNode* gNode, int[] indexes, byte[] edgeFlags, bool isHole)
         {
             fixed (int* indexesPtr = indexes)
             fixed (byte* edgeFlagsPtr = edgeFlags)
@@ -114,9 +114,9 @@ namespace RebroLinkBimRvCore
             }
         }
 
-        internal static unsafe VertexHandle* NewGNode(string kind, BimRvBmObjectId materialId)
+        internal static unsafe OdBmGNode* NewGNode(string kind, BimRvBmObjectId materialId)
         {
-            VertexHandle* gNode = Module1.newGNode(kind);
+            OdBmGNode* gNode = Module1.newGNode(kind);
             if (materialId != null)
             {
                 Module1.setValue(gNode, "Material", materialId.GetHandle().ToString());
@@ -125,7 +125,7 @@ namespace RebroLinkBimRvCore
         }
 
         // ノードを返します（失敗時はログに残して解放し、null）
-        internal static unsafe BimRvBmGNode ToGNode(VertexHandle* gNode, OdResult result)
+        internal static unsafe BimRvBmGNode ToGNode(OdBmGNode* gNode, OdResult result)
         {
             BimRvBmGNode bimRvGNode = new BimRvBmGNode(gNode);
             if (!BimRvBmUtils.IsOk(result))
@@ -136,14 +136,14 @@ namespace RebroLinkBimRvCore
             return bimRvGNode;
         }
 
-        internal static unsafe OdResult SetPoint(VertexHandle* gNode, string name, Point point, bool toFeet)
+        internal static unsafe OdResult SetPoint(OdBmGNode* gNode, string name, Point point, bool toFeet)
         {
             OdGePoint3d gePoint3d;
             return Module1.setPoint(gNode, name, BimRvGeUtils.CreateGePoint3d(&gePoint3d, point, toFeet));
         }
 
         // 点の列を追加します（ミリメートルからフィートへ）
-        internal static unsafe OdResult AppendPoints(VertexHandle* gNode, string name, PointArray points, bool closed)
+        internal static unsafe OdResult AppendPoints(OdBmGNode* gNode, string name, PointArray points, bool closed)
         {
             OdGePoint3d[] gePoint3ds = new OdGePoint3d[points.Count];
             fixed (OdGePoint3d* gePoint3dsPtr = gePoint3ds)
@@ -157,7 +157,7 @@ namespace RebroLinkBimRvCore
         }
 
         // ループを追加します（ループがなければ失敗）。原点は最初のループの最初の点（スケッチ平面の原点）
-        private static unsafe OdResult AppendLoops(VertexHandle* gNode, string name, List<RevitLoop> revitLoops)
+        private static unsafe OdResult AppendLoops(OdBmGNode* gNode, string name, List<RevitLoop> revitLoops)
         {
             if (revitLoops.Count == 0)
             {

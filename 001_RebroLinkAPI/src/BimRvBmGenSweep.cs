@@ -2,7 +2,7 @@ namespace RebroLinkBimRvCore
 {
     public class BimRvBmGenSweep : BimRvBmElement
     {
-        public unsafe BimRvBmGenSweep(DataBlock* sourceElementPtr)
+        public unsafe BimRvBmGenSweep(OdBmElement* sourceElementPtr)
             : 
             base(sourceElementPtr)
         { 

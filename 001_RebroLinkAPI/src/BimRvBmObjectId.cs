@@ -18,7 +18,7 @@ namespace RebroLinkBimRvCore
         public unsafe BimRvBmElement OpenObject()
         {
             BimRvBmElement element = null;
-            DataBlock* elementPtr = Module1.openObject(this.objectId);
+            OdBmElement* elementPtr = Module1.openObject(this.objectId);
             if (elementPtr != null)
             {
                 switch (Module1.isA(elementPtr))
@@ -46,21 +46,19 @@ namespace RebroLinkBimRvCore
 
         private unsafe void ReleaseObjectId()
         {
-            OdBmObjectId* id;
-            OdBmObjectId* objPtr = this.objectId;
-            if (objPtr != null)
+            OdBmObjectId* objectIdPtr = this.objectId;
+            if (objectIdPtr != null)
             {
-                id = objPtr;
-                Module1.delete((void*) id, 8UL);
+                Module1.delete(objectIdPtr, 8UL);
                 this.objectId = null;
             }
         }
 
         public unsafe ulong GetHandle()
         {
-            ulong num = (ulong) *((long*) Module1.aus(this.objectId));
+            ulong handle = *Module1.getHandle(this.objectId);
             GC.KeepAlive(this);
-            return num;
+            return handle;
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

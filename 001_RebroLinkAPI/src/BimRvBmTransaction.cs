@@ -16,32 +16,30 @@ namespace RebroLinkBimRvCore
 
         private unsafe void ReleaseTransaction()
         {
-            OdBmTransaction* transactionPtr;
-            OdBmTransaction* transactionPtr2 = this.transaction;
-            if (transactionPtr2 != null)
+            OdBmTransaction* transactionPtr = this.transaction;
+            if (transactionPtr != null)
             {
-                transactionPtr = transactionPtr2;
-                Module1.auw(transactionPtr);
-                Module1.delete((void*) transactionPtr, 240UL);
+                Module1.destroyTransaction(transactionPtr);
+                Module1.delete(transactionPtr, 240UL);
                 this.transaction = null;
             }
         }
 
         public unsafe void Start()
         {
-            Module1.auv(this.transaction);
+            Module1.startTransaction(this.transaction);
             GC.KeepAlive(this);
         }
 
         public unsafe void Commit()
         {
-            Module1.auu(this.transaction);
+            Module1.commitTransaction(this.transaction);
             GC.KeepAlive(this);
         }
 
         public unsafe void RollBack()
         {
-            Module1.aut(this.transaction);
+            Module1.rollbackTransaction(this.transaction);
             GC.KeepAlive(this);
         }
 

@@ -8,21 +8,21 @@ namespace RebroLinkBimRvCore
         internal static unsafe void TransactionStart(OdBmTransaction* transaction)
         {
             ExportLogger.Write("Transaction start ... ");
-            Module1.auv(transaction);
+            Module1.startTransaction(transaction);
             ExportLogger.WriteLine("OK!");
         }
 
         internal static unsafe void TransactionCommit(OdBmTransaction* transaction)
         {
             ExportLogger.Write("Transaction commit ... ");
-            Module1.auu(transaction);
+            Module1.commitTransaction(transaction);
             ExportLogger.WriteLine("OK!");
         }
 
         internal static unsafe void TransactionRollBack(OdBmTransaction* transaction)
         {
             ExportLogger.Write("Transaction rollback... ");
-            Module1.aut(transaction);
+            Module1.rollbackTransaction(transaction);
             ExportLogger.WriteLine("OK!");
         }
 

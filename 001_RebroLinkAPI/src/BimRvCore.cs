@@ -8,7 +8,7 @@ namespace RebroLinkBimRvCore
         private static bool isInitialized = false;
 
         // エンジンのサービス
-        internal static unsafe ContextBlock* SVCS;
+        internal static unsafe OdBmHostAppServices* SVCS;
 
         // エンジンと列挙型の表を初期化します。
         public static unsafe void Initialize()

@@ -1,7 +1,5 @@
 // Stand-in for the ODA BimRv native engine (the Revit database), which can't be had: a plain stand-in, not a rebuilt Revit.
-// Module1 holds the native functions the core calls: the first commit's obfuscated ones (auv start, auu commit,
-// aut rollback, auw destroy a transaction, aus the handle of an object id, delete) and the others, named after
-// the ODA operation each stands for.
+// Module1 holds the native functions the core calls, each named after the ODA operation it stands for.
 //
 // A database is a plain in-memory Revit database kept as XML, which is also its file (the .rvt/.rfa of this stand-in):
 //   <BimRvDatabase NextHandle="n">
@@ -87,19 +85,19 @@ internal static unsafe class Module1
 
     // --- services and files
 
-    internal static ContextBlock* odrxInitialize()
+    internal static OdBmHostAppServices* odrxInitialize()
     {
-        return Create<ContextBlock>("OdExBimSystemServices");
+        return Create<OdBmHostAppServices>("OdExBimSystemServices");
     }
 
-    internal static void odrxUninitialize(ContextBlock* services)
+    internal static void odrxUninitialize(OdBmHostAppServices* services)
     {
         release(services);
-        delete(services, (ulong)sizeof(ContextBlock));
+        delete(services, (ulong)sizeof(OdBmHostAppServices));
     }
 
     /// <summary>OdExBimSystemServices::readFile: the database in the file, or null when it can't be read.</summary>
-    internal static ListHandle* readFile(ContextBlock* services, string fileName)
+    internal static OdBmDatabase* readFile(OdBmHostAppServices* services, string fileName)
     {
         if (State<string>(services) == null)
         {
@@ -112,7 +110,7 @@ internal static unsafe class Module1
             {
                 root = XElement.Load(stream);
             }
-            return root.Name == "BimRvDatabase" ? Create<ListHandle>(new Database { Root = root }) : null;
+            return root.Name == "BimRvDatabase" ? Create<OdBmDatabase>(new Database { Root = root }) : null;
         }
         catch (Exception)
         {
@@ -121,7 +119,7 @@ internal static unsafe class Module1
     }
 
     /// <summary>OdBmDatabase::writeFile.</summary>
-    internal static OdResult writeFile(ListHandle* database, string fileName)
+    internal static OdResult writeFile(OdBmDatabase* database, string fileName)
     {
         Database db = State<Database>(database);
         if (db == null)
@@ -148,7 +146,7 @@ internal static unsafe class Module1
     // --- object ids and elements
 
     /// <summary>OdBmDatabase::getObjectId: the id of the element with that handle, or null.</summary>
-    internal static OdBmObjectId* getObjectId(ListHandle* database, ulong handle)
+    internal static OdBmObjectId* getObjectId(OdBmDatabase* database, ulong handle)
     {
         Database db = State<Database>(database);
         if (db == null)
@@ -169,23 +167,23 @@ internal static unsafe class Module1
     }
 
     /// <summary>OdBmObjectId::getHandle.</summary>
-    internal static ulong* aus(OdBmObjectId* id)
+    internal static ulong* getHandle(OdBmObjectId* id)
     {
         return &id->handle;
     }
 
     /// <summary>OdBmObjectId::openObject: the element, or null when it is not in the database.</summary>
-    internal static DataBlock* openObject(OdBmObjectId* id)
+    internal static OdBmElement* openObject(OdBmObjectId* id)
     {
         Database db = (Database)GCHandle.FromIntPtr(id->database).Target;
         lock (db.Sync)
         {
-            return db.Find(id->handle) == null ? null : Create<DataBlock>(new Element { Database = db, Handle = id->handle });
+            return db.Find(id->handle) == null ? null : Create<OdBmElement>(new Element { Database = db, Handle = id->handle });
         }
     }
 
     /// <summary>OdBmDatabase::addElement: a new element of that class, open, inside the open transaction.</summary>
-    internal static OdResult addElement(ListHandle* database, string className, DataBlock** element)
+    internal static OdResult addElement(OdBmDatabase* database, string className, OdBmElement** element)
     {
         Database db = State<Database>(database);
         if (db == null)
@@ -201,12 +199,12 @@ internal static unsafe class Module1
             ulong handle = (ulong)db.Root.Attribute("NextHandle");
             db.Root.SetAttributeValue("NextHandle", handle + 1);
             db.Root.Add(new XElement("Element", new XAttribute("Handle", handle), new XAttribute("Class", className)));
-            *element = Create<DataBlock>(new Element { Database = db, Handle = handle });
+            *element = Create<OdBmElement>(new Element { Database = db, Handle = handle });
             return OdResult.eOk;
         }
     }
 
-    internal static string isA(DataBlock* element)
+    internal static string isA(OdBmElement* element)
     {
         Element e = State<Element>(element);
         lock (e.Database.Sync)
@@ -215,13 +213,13 @@ internal static unsafe class Module1
         }
     }
 
-    internal static ulong getHandle(DataBlock* element)
+    internal static ulong getHandle(OdBmElement* element)
     {
         return State<Element>(element).Handle;
     }
 
     // changes the element inside the open transaction
-    private static OdResult Change(DataBlock* element, Action<XElement> change)
+    private static OdResult Change(OdBmElement* element, Action<XElement> change)
     {
         Element e = State<Element>(element);
         if (e == null)
@@ -244,20 +242,20 @@ internal static unsafe class Module1
         }
     }
 
-    internal static OdResult setValue(DataBlock* element, string name, string value)
+    internal static OdResult setValue(OdBmElement* element, string name, string value)
     {
         return Change(element, e => e.SetAttributeValue(name, value));
     }
 
     /// <summary>OdBmGeometryElement::appendGeometry: puts a copy of the node into the element.</summary>
-    internal static OdResult appendGeometry(DataBlock* element, VertexHandle* node)
+    internal static OdResult appendGeometry(OdBmElement* element, OdBmGNode* node)
     {
         XElement xmlNode = State<XElement>(node);
         return xmlNode == null ? OdResult.eNullObjectPointer : Change(element, e => e.Add(new XElement(xmlNode)));
     }
 
     /// <summary>OdBmElement::setParam: the value of a parameter (by the parameter element's handle).</summary>
-    internal static OdResult setParam(DataBlock* element, ulong parameter, string value)
+    internal static OdResult setParam(OdBmElement* element, ulong parameter, string value)
     {
         if (parameter == 0)
         {
@@ -279,7 +277,7 @@ internal static unsafe class Module1
     }
 
     /// <summary>OdBmFamilyElementVisibility: where a family element shows.</summary>
-    internal static OdResult setVisibility(DataBlock* element, bool planRCPCut, bool frontBack, bool leftRight, bool topBottom, bool onlyWhenCut, bool coarse, bool medium, bool fine)
+    internal static OdResult setVisibility(OdBmElement* element, bool planRCPCut, bool frontBack, bool leftRight, bool topBottom, bool onlyWhenCut, bool coarse, bool medium, bool fine)
     {
         return Change(element, e =>
         {
@@ -297,29 +295,29 @@ internal static unsafe class Module1
     // --- geometry nodes
 
     /// <summary>A new geometry node of that kind (Extrusion, Blend, Revolution, Sweep, SweptBlend, PolyMesh, Plane, Line, Arc, ...).</summary>
-    internal static VertexHandle* newGNode(string kind)
+    internal static OdBmGNode* newGNode(string kind)
     {
-        return Create<VertexHandle>(new XElement(kind));
+        return Create<OdBmGNode>(new XElement(kind));
     }
 
-    internal static string isA(VertexHandle* node)
+    internal static string isA(OdBmGNode* node)
     {
         return State<XElement>(node).Name.LocalName;
     }
 
-    internal static OdResult setValue(VertexHandle* node, string name, string value)
+    internal static OdResult setValue(OdBmGNode* node, string name, string value)
     {
         State<XElement>(node).SetAttributeValue(name, value);
         return OdResult.eOk;
     }
 
-    internal static OdResult setPoint(VertexHandle* node, string name, OdGePoint3d* point)
+    internal static OdResult setPoint(OdBmGNode* node, string name, OdGePoint3d* point)
     {
         return setValue(node, name, ToString(point));
     }
 
     /// <summary>Appends a list of points: a closed loop (3 points at least) or an open path (2 at least).</summary>
-    internal static OdResult appendPoints(VertexHandle* node, string name, OdGePoint3d* points, int count, bool closed)
+    internal static OdResult appendPoints(OdBmGNode* node, string name, OdGePoint3d* points, int count, bool closed)
     {
         if (count < (closed ? 3 : 2))
         {
@@ -335,7 +333,7 @@ internal static unsafe class Module1
     }
 
     /// <summary>Appends a face of a polymesh (indexes into its Vertices, and a flag for each edge or none), or a hole of its last face.</summary>
-    internal static OdResult appendFace(VertexHandle* node, int* indexes, int count, byte* edgeFlags, int flagCount, bool isHole)
+    internal static OdResult appendFace(OdBmGNode* node, int* indexes, int count, byte* edgeFlags, int flagCount, bool isHole)
     {
         XElement xmlNode = State<XElement>(node);
         int vertexCount = (int?)xmlNode.Element("Vertices")?.Attribute("Count") ?? 0;
@@ -374,13 +372,13 @@ internal static unsafe class Module1
 
     // --- transactions
 
-    internal static OdBmTransaction* newTransaction(ListHandle* database)
+    internal static OdBmTransaction* newTransaction(OdBmDatabase* database)
     {
         return Create<OdBmTransaction>(new Transaction { Database = State<Database>(database) });
     }
 
     /// <summary>OdBmTransaction::start: snapshots the database; one transaction at a time.</summary>
-    internal static OdResult auv(OdBmTransaction* transaction)
+    internal static OdResult startTransaction(OdBmTransaction* transaction)
     {
         Transaction t = State<Transaction>(transaction);
         if (t.Database == null)
@@ -400,19 +398,19 @@ internal static unsafe class Module1
     }
 
     /// <summary>OdBmTransaction::commit.</summary>
-    internal static OdResult auu(OdBmTransaction* transaction)
+    internal static OdResult commitTransaction(OdBmTransaction* transaction)
     {
         return End(State<Transaction>(transaction), false);
     }
 
     /// <summary>OdBmTransaction::rollback: the database as it was at start.</summary>
-    internal static OdResult aut(OdBmTransaction* transaction)
+    internal static OdResult rollbackTransaction(OdBmTransaction* transaction)
     {
         return End(State<Transaction>(transaction), true);
     }
 
     /// <summary>~OdBmTransaction: rolls back what is not committed.</summary>
-    internal static void auw(OdBmTransaction* transaction)
+    internal static void destroyTransaction(OdBmTransaction* transaction)
     {
         End(State<Transaction>(transaction), true);
         release(transaction);

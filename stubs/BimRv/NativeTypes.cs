@@ -5,25 +5,25 @@
 using System;
 
 /// <summary>The engine's services (odrxInitialize).</summary>
-public struct ContextBlock
+public struct OdBmHostAppServices
 {
     internal IntPtr state;
 }
 
 /// <summary>A database: a project (.rvt) or a family (.rfa). Its first 8 bytes are not 0 while it is there.</summary>
-public struct ListHandle
+public struct OdBmDatabase
 {
     internal IntPtr state;
 }
 
 /// <summary>An open element.</summary>
-public struct DataBlock
+public struct OdBmElement
 {
     internal IntPtr state;
 }
 
 /// <summary>A geometry node: a solid form, a curve, a plane or a polymesh, not yet in any element.</summary>
-public struct VertexHandle
+public struct OdBmGNode
 {
     internal IntPtr state;
 }
