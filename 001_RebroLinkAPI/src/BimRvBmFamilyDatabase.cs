@@ -22,10 +22,9 @@ namespace RebroLinkBimRvCore
             // 円弧を作成する
             if (typeof(RevitArc).IsInstanceOfType(revitCurve) == true)
             {
-                Arc shape = ((RevitArc)revitCurve).Shape;
-                Point vector = shape.YVector;
+                Arc arc = ((RevitArc)revitCurve).Shape;
                 ulong sketchPlaneId = 0;
-                if (this.CreateSketchPlane(shape.Center, shape.Vector, vector, ref sketchPlaneId) == true && this.CreateCurveElement(shape, sketchPlaneId, ref elementId))
+                if (this.CreateSketchPlane(arc.Center, arc.Vector, arc.YVector, ref sketchPlaneId) == true && this.CreateCurveElement(arc, sketchPlaneId, ref elementId))
                 {
                     ExportLogger.LeaveSection();
                     GC.KeepAlive(this);
@@ -37,10 +36,9 @@ namespace RebroLinkBimRvCore
                 // 楕円弧を作成する
                 if (typeof(RevitEllipseArc).IsInstanceOfType(revitCurve) == true)
                 {
-                    EllipseArc shape2 = ((RevitEllipseArc)revitCurve).Shape;
-                    Point vector2 = shape2.YVector;
+                    EllipseArc ellipseArc = ((RevitEllipseArc)revitCurve).Shape;
                     ulong sketchPlaneId = 0;
-                    if (this.CreateSketchPlane(shape2.Center, shape2.Vector, vector2, ref sketchPlaneId) == true && this.CreateCurveElement(shape2, sketchPlaneId, ref elementId))
+                    if (this.CreateSketchPlane(ellipseArc.Center, ellipseArc.Vector, ellipseArc.YVector, ref sketchPlaneId) == true && this.CreateCurveElement(ellipseArc, sketchPlaneId, ref elementId))
                     {
                         ExportLogger.LeaveSection();
                         GC.KeepAlive(this);
@@ -65,12 +63,9 @@ namespace RebroLinkBimRvCore
                         // 直線を作成する
                         if (typeof(RevitLine).IsInstanceOfType(revitCurve) == true)
                         {
-                            Line shape3 = ((RevitLine)revitCurve).Shape;
-                            Point vector3 = shape3.Vector;
-                            Point point = vector3.Vertical();
-                            Point vector4 = shape3.Vector;
+                            Line line = ((RevitLine)revitCurve).Shape;
                             ulong sketchPlaneId = 0;
-                            if (this.CreateSketchPlane(shape3.S, vector4, point, ref sketchPlaneId) == true && this.CreateCurveElement(shape3, sketchPlaneId, ref elementId))
+                            if (this.CreateSketchPlane(line.S, line.Vector, line.Vector.Vertical(), ref sketchPlaneId) == true && this.CreateCurveElement(line, sketchPlaneId, ref elementId))
                             {
                                 ExportLogger.LeaveSection();
                                 GC.KeepAlive(this);
@@ -92,15 +87,10 @@ namespace RebroLinkBimRvCore
             elementIds = new List<ulong>();
             for (int i = 0; i < revitPolyline.Count - 1; i++)
             {
-                Point point = revitPolyline.GetPoint(i + 1);
-                Point point2 = revitPolyline.GetPoint(i);
-                Line line = new Line(point2, point);
-                Point vector = line.Vector;
-                Point point3 = vector.Vertical();
-                Point shape = line.Vector;
+                Line line = new Line(revitPolyline.GetPoint(i), revitPolyline.GetPoint(i + 1));
                 ulong elementId = 0;
                 ulong sketchPlaneId = 0;
-                if (this.CreateSketchPlane(line.S, shape, point3, ref sketchPlaneId) &&
+                if (this.CreateSketchPlane(line.S, line.Vector, line.Vector.Vertical(), ref sketchPlaneId) &&
                     this.CreateCurveElement(line, sketchPlaneId, ref elementId))
                 {
                     elementIds.Add(elementId);
