@@ -31,22 +31,22 @@ namespace RebroLinkBimRvCore
         {
             get
             {
-                bool blockingFlag = false;
+                bool isValid = false;
 
                 if (databasePtr != null 
                     && *(long*)databasePtr != 0
                     )
                 {
-                    blockingFlag = true;
+                    isValid = true;
                 }
                 else
                 {
-                    blockingFlag = false;
+                    isValid = false;
                 }
 
                 GC.KeepAlive(this);
 
-                return blockingFlag;
+                return isValid;
             }
         }
 

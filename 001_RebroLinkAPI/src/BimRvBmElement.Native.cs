@@ -11,7 +11,7 @@ namespace RebroLinkBimRvCore
         }
 
         // 要素を解放します。
-        private unsafe void ayw()
+        private unsafe void ReleaseElement()
         {
             OdBmElement* elementPtr = this.pElement;
             if (elementPtr != null)

@@ -116,8 +116,8 @@ namespace RebroLinkBimRvCore
             BimRvBmGUtils.SetPoint(gNode, "Center", ellipseArc.Center, true);
             BimRvBmGUtils.SetPoint(gNode, "XVector", ellipseArc.Vector.Unit(), false);
             BimRvBmGUtils.SetPoint(gNode, "YVector", ellipseArc.YVector.Unit(), false);
-            Module1.setValue(gNode, "RadiusX", XmlConvert.ToString(ellipseArc.RadiusX * BimRvGeUtils.ToInchScale));
-            Module1.setValue(gNode, "RadiusY", XmlConvert.ToString(ellipseArc.RadiusY * BimRvGeUtils.ToInchScale));
+            Module1.setValue(gNode, "RadiusX", XmlConvert.ToString(ellipseArc.RadiusX * BimRvGeUtils.ToFeetScale));
+            Module1.setValue(gNode, "RadiusY", XmlConvert.ToString(ellipseArc.RadiusY * BimRvGeUtils.ToFeetScale));
             Module1.setValue(gNode, "StartAngle", XmlConvert.ToString(ellipseArc.StartAngle));
             Module1.setValue(gNode, "EndAngle", XmlConvert.ToString(ellipseArc.EndAngle));
             bool isOk = this.CreateElement("CurveElement", BimRvBmGUtils.ToGNode(gNode, OdResult.eOk), ref elementId, "SketchPlane", sketchPlaneId.ToString());

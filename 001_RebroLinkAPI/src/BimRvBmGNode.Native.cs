@@ -10,7 +10,7 @@ namespace RebroLinkBimRvCore
         }
 
         // ノードを解放します。
-        private unsafe void ayy()
+        private unsafe void ReleaseGNode()
         {
             OdBmGNode* gNodePtr = this.pGNode;
             if (gNodePtr != null)

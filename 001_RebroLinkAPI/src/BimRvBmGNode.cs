@@ -13,7 +13,7 @@ namespace RebroLinkBimRvCore
         {
             if (disposing)
             {
-                this.ayy();
+                this.ReleaseGNode();
             }
         }
 

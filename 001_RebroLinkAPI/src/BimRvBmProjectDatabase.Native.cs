@@ -48,7 +48,7 @@ namespace RebroLinkBimRvCore
         {
             ExportLogger.WriteLine("BimRvBmProjectDatabase::CreateLevel [" + name + "]");
             ExportLogger.EnterSection();
-            bool isOk = this.AddElement("Level", null, ref levelId, "Name", name, "Elevation", XmlConvert.ToString(elevation * BimRvGeUtils.ToInchScale));
+            bool isOk = this.AddElement("Level", null, ref levelId, "Name", name, "Elevation", XmlConvert.ToString(elevation * BimRvGeUtils.ToFeetScale));
             ExportLogger.LeaveSection();
             return isOk;
         }

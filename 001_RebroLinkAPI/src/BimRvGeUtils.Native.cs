@@ -14,7 +14,7 @@ namespace RebroLinkBimRvCore
         // 点からエンジンの点へ。toFeet: true でミリメートルをフィートに換算（方向ベクトルは false）
         internal static unsafe OdGePoint3d* CreateGePoint3d(OdGePoint3d* p, Point point, bool toFeet)
         {
-            double scale = toFeet ? ToInchScale : 1.0;
+            double scale = toFeet ? ToFeetScale : 1.0;
             p->x = point.X * scale;
             p->y = point.Y * scale;
             p->z = point.Z * scale;

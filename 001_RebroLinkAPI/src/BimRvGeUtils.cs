@@ -8,7 +8,7 @@ namespace RebroLinkBimRvCore
     public partial class BimRvGeUtils
     {
         public const double ToMillimeterScale = 304.8;
-        public const double ToInchScale = 0.0032808398950131233;
+        public const double ToFeetScale = 0.0032808398950131233;
 
         internal static Point GetGePoint3d(OdGePoint3d gePoint3d)
         {

@@ -9,7 +9,7 @@ namespace RebroLinkBimRvCore
         // クラス変数
         private static bool initialized;// ログ初期化フラグ
         private static int sectionLevel;// ログ書き込みのセクションレベル
-        private static object @object;// オブジェクトロック用
+        private static object lockObject;// オブジェクトロック用
 
         // ログファイルのフルパス
         private static string logFilePath;
@@ -18,21 +18,21 @@ namespace RebroLinkBimRvCore
         public static bool Initialize(string logFileName)
         {
             // デスクトップにログ出力フォルダを指定
-            string date = System.Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-            date += @"\" + "Revitプロジェクト出力ログ\\";
+            string logFilePathPrefix = System.Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            logFilePathPrefix += @"\" + "Revitプロジェクト出力ログ\\";
 
             // ファイル名に日時を記録することで日時毎にログを履歴管理
             string dateFileName = System.DateTime.Now.ToString("MM月dd日HH時mm分ss秒");
-            date += dateFileName;
+            logFilePathPrefix += dateFileName;
 
-            logFilePath = date + logFileName + ".log";
+            logFilePath = logFilePathPrefix + logFileName + ".log";
 
-            if (!(System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(date))))
+            if (!(System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(logFilePathPrefix))))
             {
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(date));
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(logFilePathPrefix));
             }
             // オブジェクトロック用
-            @object = new Dummy();
+            lockObject = new Dummy();
 
             // 初期化フラグを立てる
             initialized = true;
@@ -104,7 +104,7 @@ namespace RebroLinkBimRvCore
             }
 
             // ロック開始
-            System.Threading.Monitor.Enter(@object);
+            System.Threading.Monitor.Enter(lockObject);
             try
             {
                 // ファイルを開く
@@ -135,7 +135,7 @@ namespace RebroLinkBimRvCore
             finally
             {
                 // ロック解放
-                System.Threading.Monitor.Exit(@object);
+                System.Threading.Monitor.Exit(lockObject);
             }
 
             return true;
