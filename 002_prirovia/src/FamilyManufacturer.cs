@@ -289,9 +289,9 @@ namespace RebroLinkBimRv
                     if (revitFamily.TypeNames.TryGetValue(revitMEPPartsInstance.MEPTypeID, out typeName))
                     {
                         paramDictionary = new Dictionary<string, string>();
-                        foreach (RebroLinkForRevit.Documents.RevitParameter rvtRler in partsInstance.Parameters)
+                        foreach (RebroLinkForRevit.Documents.RevitParameter revitParameter in partsInstance.Parameters)
                         {
-                            paramDictionary[rvtRler.Group + "." + rvtRler.Name] = rvtRler.Value;
+                            paramDictionary[revitParameter.Group + "." + revitParameter.Name] = revitParameter.Value;
 
                         }
                         mappingItem = familyManufacturerMapping.GetPartsMappingItem(revitFamily.BunruiGroupKey, revitFamily.FullName, revitMEPPartsInstance.Mirrored, typeName, paramDictionary);
@@ -324,9 +324,9 @@ namespace RebroLinkBimRv
                 foreach (RebroLinkForRevit.Documents.RevitParameter revitFamilyParameter in revitFamily.Parameters)
                 {
                     // ファミリパラメータ固有取得キーかどうか
-                    if (!FamilyManufacturerParametersSetting.get_IsFamilyParameter(revitFamilyParameter.ParameterKey)) continue;
+                    if (!FamilyManufacturerParametersSetting.IsFamilyParameter(revitFamilyParameter.ParameterKey)) continue;
                     // 設定情報を探す
-                    parameterSettingItem = familyManufacturerParametersSetting?.get_ParameterSetting(revitFamilyParameter.ParameterKey);
+                    parameterSettingItem = familyManufacturerParametersSetting?.GetParameterSetting(revitFamilyParameter.ParameterKey);
                     if (parameterSettingItem == null) continue;
                     parameterName = revitFamilyParameter.Name;
                     
@@ -335,7 +335,7 @@ namespace RebroLinkBimRv
                         parameterName = "TALDEVIA_" + parameterName;
                     }
 
-                    RebroLinkBimRvCore.BimRvParameterInfo parameterInfo = new RebroLinkBimRvCore.BimRvParameterInfo(revitFamilyParameter.ParameterKey, parameterName, FamilyManufacturerParametersSetting.get_ParameterSettingType(revitFamilyParameter.ParameterKey), parameterSettingItem.Group, parameterSettingItem.Guid);
+                    RebroLinkBimRvCore.BimRvParameterInfo parameterInfo = new RebroLinkBimRvCore.BimRvParameterInfo(revitFamilyParameter.ParameterKey, parameterName, FamilyManufacturerParametersSetting.GetParameterSettingType(revitFamilyParameter.ParameterKey), parameterSettingItem.Group, parameterSettingItem.Guid);
                     
                     parameterInfos.Add(parameterInfo);
                 }
@@ -424,7 +424,7 @@ namespace RebroLinkBimRv
         //   カテゴリ(OST_Xxxx)とタイプからテンプレートファイル名を生成する
         private static string GetFamilyTemplateName(RebroLinkBimRvCore.RevitEnum.BuiltInCategory builtInCategory, string partType)
         {
-            return ((RebroLinkBimRvCore.RevitEnum.BuiltInCategory)builtInCategory).ToString().Substring(4) + "-" + partType;
+            return builtInCategory.ToString().Substring(4) + "-" + partType;
         }
 
         // 族のファイル名を生成
@@ -444,8 +444,7 @@ namespace RebroLinkBimRv
             guid = new Guid();
             try
             {
-                Guid uniqueID_guid = new Guid(uniqueID);
-                guid = uniqueID_guid;
+                guid = new Guid(uniqueID);
             }
             catch (System.Exception)
             {

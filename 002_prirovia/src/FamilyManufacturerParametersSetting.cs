@@ -27,7 +27,7 @@ namespace RebroLinkBimRv
 		{
 			get
 			{
-				FamilyManufacturerParametersSetting.ParameterSettingItem parameterSettingItem = this.get_ParameterSetting(key);
+				FamilyManufacturerParametersSetting.ParameterSettingItem parameterSettingItem = this.GetParameterSetting(key);
 				if (parameterSettingItem != null)
 				{
 					return parameterSettingItem.Guid;
@@ -42,10 +42,10 @@ namespace RebroLinkBimRv
 			this.Prefix = true;
 		}
 
-		public BuiltInParameterGroup get_ParameterSettingGroup(string key)
+		public BuiltInParameterGroup GetParameterSettingGroup(string key)
 		{
 			string prefix;
-			FamilyManufacturerParametersSetting.ParameterSettingItem parameterSetting = this.get_ParameterSetting(key);
+			FamilyManufacturerParametersSetting.ParameterSettingItem parameterSetting = this.GetParameterSetting(key);
 			if (parameterSetting == null)
 			{
 				prefix = key.Substring(0, key.IndexOf('.'));
@@ -66,12 +66,12 @@ namespace RebroLinkBimRv
 			return parameterSetting.Group;
 		}
 
-		public static bool get_IsFamilyParameter(string key)
+		public static bool IsFamilyParameter(string key)
 		{
 			return key.Substring(0, key.IndexOf('.')) == "Parts";
 		}
 
-		public ParameterSettingItem get_ParameterSetting(string key)
+		public ParameterSettingItem GetParameterSetting(string key)
 		{
 			FamilyManufacturerParametersSetting.ParameterSettingItem parameterSettingItem = null;
 			if (!this.parameterSettings.TryGetValue(key, out parameterSettingItem))
@@ -81,7 +81,7 @@ namespace RebroLinkBimRv
 			return parameterSettingItem;
 		}
 
-		public static ParameterType get_ParameterSettingType(string key)
+		public static ParameterType GetParameterSettingType(string key)
 		{
 			if (key.Substring(0, key.IndexOf('.')) == "HyperLink")
 			{
@@ -235,7 +235,6 @@ namespace RebroLinkBimRv
 
 			public bool Load(XmlElement xmlParameterElement)
 			{
-				Guid guid;
 				string item;
 				IEnumerator enumerator = xmlParameterElement.ChildNodes.GetEnumerator();
 				try
@@ -258,8 +257,7 @@ namespace RebroLinkBimRv
 						}
 						else if (current.Name == "Guid")
 						{
-							guid = new Guid(item);
-							this.Guid = guid;
+							this.Guid = new Guid(item);
 						}
 					}
 				}

@@ -169,11 +169,11 @@ namespace RebroLinkBimRv.Tests
             Assert.False(settings.Prefix);
             Assert.Equal(new Guid("4a6b2c1d-3e5f-4a7b-9c8d-0e1f2a3b4c5d"), settings["Parts.Maker"]);
             Assert.Equal(new[] { BuiltInParameterGroup.PG_DATA, BuiltInParameterGroup.PG_MECHANICAL, BuiltInParameterGroup.PG_DATA, BuiltInParameterGroup.PG_IFC, BuiltInParameterGroup.PG_TEXT },
-                new[] { "Parts.Maker", "Parts.Size", "Parametric.Length", "IfcInformation.Name", "Common.LayerName" }.Select(settings.get_ParameterSettingGroup).ToArray());
-            Assert.Equal(ParameterType.URL, FamilyManufacturerParametersSetting.get_ParameterSettingType("HyperLink.Url"));
-            Assert.Equal(ParameterType.Text, FamilyManufacturerParametersSetting.get_ParameterSettingType("Parts.Maker"));
-            Assert.True(FamilyManufacturerParametersSetting.get_IsFamilyParameter("Parts.Maker"));
-            Assert.False(FamilyManufacturerParametersSetting.get_IsFamilyParameter("Route.System"));
+                new[] { "Parts.Maker", "Parts.Size", "Parametric.Length", "IfcInformation.Name", "Common.LayerName" }.Select(settings.GetParameterSettingGroup).ToArray());
+            Assert.Equal(ParameterType.URL, FamilyManufacturerParametersSetting.GetParameterSettingType("HyperLink.Url"));
+            Assert.Equal(ParameterType.Text, FamilyManufacturerParametersSetting.GetParameterSettingType("Parts.Maker"));
+            Assert.True(FamilyManufacturerParametersSetting.IsFamilyParameter("Parts.Maker"));
+            Assert.False(FamilyManufacturerParametersSetting.IsFamilyParameter("Route.System"));
         }
 
         [Fact]
