@@ -85,7 +85,7 @@ namespace RebroLinkBimRv
 
             // FamilyCategory
             xmlElement = xmlDocument.CreateElement("FamilyCategory", xmlParentElement.NamespaceURI);
-            xmlElement.InnerText = ((RebroLinkBimRvCore.RevitEnum.BuiltInCategory)this.FamilyCategory).ToString();
+            xmlElement.InnerText = this.FamilyCategory.ToString();
             xmlParentElement.AppendChild(xmlElement);
 
             // ParameterInfo

@@ -59,18 +59,18 @@ namespace RebroLinkBimRv
         public void Copy(ImportMappingPartsItemParameters source)
         {
             this.dictionary.Clear();
-            System.Collections.IEnumerator siReader = source.GetEnumerator();
+            System.Collections.IEnumerator enumerator = source.GetEnumerator();
             try
             {
-                while (siReader.MoveNext())
+                while (enumerator.MoveNext())
                 {
-                    ImportMappingPartsItemParameter parameter = (ImportMappingPartsItemParameter)siReader.Current;
+                    ImportMappingPartsItemParameter parameter = (ImportMappingPartsItemParameter)enumerator.Current;
                     this.Add(parameter.Clone());
                 }
             }
             finally
             {
-                if (siReader is System.IDisposable disposable) disposable.Dispose();
+                if (enumerator is System.IDisposable disposable) disposable.Dispose();
             }
             GC.KeepAlive(this);
         }
@@ -225,54 +225,54 @@ namespace RebroLinkBimRv
                 }
                 if (xmlElementChild.Name == "PlacementSetting")
                 {
-                    foreach (XmlNode xmlNodes in
+                    foreach (XmlNode xmlPlacementNode in
                              xmlElementChild.ChildNodes)
                     {
-                        XmlElement xmlElements = xmlNodes as XmlElement;
+                        XmlElement xmlPlacementElement = xmlPlacementNode as XmlElement;
 
-                        if (xmlElements == null)
+                        if (xmlPlacementElement == null)
                         {
                             continue;
                         }
-                        if (xmlElements.Name == "AlignmentZ")
+                        if (xmlPlacementElement.Name == "AlignmentZ")
                         {
-                            this.AlignZ = DotCAD.Math.StringConvert.ToEnum<FamilyManufacturerMappingPartsItem.AlignmentZ>(xmlElements.InnerText);
+                            this.AlignZ = DotCAD.Math.StringConvert.ToEnum<FamilyManufacturerMappingPartsItem.AlignmentZ>(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "AlignmentX")
+                        else if (xmlPlacementElement.Name == "AlignmentX")
                         {
-                            this.AlignX = DotCAD.Math.StringConvert.ToEnum<FamilyManufacturerMappingPartsItem.AlignmentX>(xmlElements.InnerText);
+                            this.AlignX = DotCAD.Math.StringConvert.ToEnum<FamilyManufacturerMappingPartsItem.AlignmentX>(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "AlignmentY")
+                        else if (xmlPlacementElement.Name == "AlignmentY")
                         {
-                            this.AlignY = DotCAD.Math.StringConvert.ToEnum<FamilyManufacturerMappingPartsItem.AlignmentY>(xmlElements.InnerText);
+                            this.AlignY = DotCAD.Math.StringConvert.ToEnum<FamilyManufacturerMappingPartsItem.AlignmentY>(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "AngleZ")
+                        else if (xmlPlacementElement.Name == "AngleZ")
                         {
-                            this.AngleZ = DotCAD.Math.StringConvert.ToDouble(xmlElements.InnerText);
+                            this.AngleZ = DotCAD.Math.StringConvert.ToDouble(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "AngleX")
+                        else if (xmlPlacementElement.Name == "AngleX")
                         {
-                            this.AngleX = DotCAD.Math.StringConvert.ToDouble(xmlElements.InnerText);
+                            this.AngleX = DotCAD.Math.StringConvert.ToDouble(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "AngleY")
+                        else if (xmlPlacementElement.Name == "AngleY")
                         {
-                            this.AngleY = DotCAD.Math.StringConvert.ToDouble(xmlElements.InnerText);
+                            this.AngleY = DotCAD.Math.StringConvert.ToDouble(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "OffsetZ")
+                        else if (xmlPlacementElement.Name == "OffsetZ")
                         {
-                            this.OffsetZ = DotCAD.Math.StringConvert.ToDouble(xmlElements.InnerText);
+                            this.OffsetZ = DotCAD.Math.StringConvert.ToDouble(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "OffsetX")
+                        else if (xmlPlacementElement.Name == "OffsetX")
                         {
-                            this.OffsetX = DotCAD.Math.StringConvert.ToDouble(xmlElements.InnerText);
+                            this.OffsetX = DotCAD.Math.StringConvert.ToDouble(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "OffsetY")
+                        else if (xmlPlacementElement.Name == "OffsetY")
                         {
-                            this.OffsetY = DotCAD.Math.StringConvert.ToDouble(xmlElements.InnerText);
+                            this.OffsetY = DotCAD.Math.StringConvert.ToDouble(xmlPlacementElement.InnerText);
                         }
-                        else if (xmlElements.Name == "Reverse")
+                        else if (xmlPlacementElement.Name == "Reverse")
                         {
-                            this.Reverse = DotCAD.Math.StringConvert.ToBoolean(xmlElements.InnerText);
+                            this.Reverse = DotCAD.Math.StringConvert.ToBoolean(xmlPlacementElement.InnerText);
                         }
                     }
                 }

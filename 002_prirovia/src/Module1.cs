@@ -97,28 +97,27 @@ internal class Module1
     [System.STAThread]
     internal static int main(string[] args)
     {
-        string text;
+        string manufacturerTargetFilePath;
         string inputFilePath = null;
-        text = null;
+        manufacturerTargetFilePath = null;
         RebroLinkBimRvCore.BimRvSetting.ProjectTemplatesFolder
              = System.IO.Directory.GetParent(System.Reflection.Assembly.GetExecutingAssembly().Location)
             .FullName + "\\Templates\\";
         inputFilePath = null;
-        string text2 = "";
-        text = text2;
-        string manufacturerMappingSettingsFilePath = text2;
-        string manufacturerParameterSettingsFilePath = text2;
+        manufacturerTargetFilePath = "";
+        string manufacturerMappingSettingsFilePath = "";
+        string manufacturerParameterSettingsFilePath = "";
         bool isIndependentProcess = false;
         bool isOutputLogFile = false;
         bool isNotSkipCreate = false;
-        if (!GetArgs(args, ref inputFilePath, ref text, ref manufacturerMappingSettingsFilePath,
+        if (!GetArgs(args, ref inputFilePath, ref manufacturerTargetFilePath, ref manufacturerMappingSettingsFilePath,
                 ref manufacturerParameterSettingsFilePath, ref isIndependentProcess, ref isOutputLogFile,
                 ref isNotSkipCreate))
         {
             return 1;
         }
-        string text3 = System.IO.Path.GetFileNameWithoutExtension(inputFilePath);
-        string text4 = System.IO.Path.GetFileNameWithoutExtension(text);
+        string inputFileName = System.IO.Path.GetFileNameWithoutExtension(inputFilePath);
+        string pipeName = System.IO.Path.GetFileNameWithoutExtension(manufacturerTargetFilePath);
 
         if (isIndependentProcess)
         {
@@ -126,23 +125,23 @@ internal class Module1
         }
         else
         {
-            RebroLinkBimRv.TaskMgrProcess.Initialize(text4);
+            RebroLinkBimRv.TaskMgrProcess.Initialize(pipeName);
         }
         if (isOutputLogFile)
         {
-            RebroLinkBimRvCore.ExportLogger.Initialize("Revit出力ログ[" + System.IO.Path.GetFileNameWithoutExtension(text) + "]");
+            RebroLinkBimRvCore.ExportLogger.Initialize("Revit出力ログ[" + System.IO.Path.GetFileNameWithoutExtension(manufacturerTargetFilePath) + "]");
         }
         RebroLinkBimRvCore.BimRvCore.Initialize();
         string filePath = System.IO.Path.GetDirectoryName(inputFilePath) + "\\"
-            + text3 + ".RebroLinkToRevit";
+            + inputFileName + ".RebroLinkToRevit";
         RebroLinkBimRv.TaskMgrResult taskMgrResult = RebroLinkBimRv.TaskMgrResult.Error;
-        if (text == "All")
+        if (manufacturerTargetFilePath == "All")
         {
             RebroLinkBimRvCore.BimRvSetting.FamilyCacheFolder = "C:\\Git\\RebroLinkBimRv\\Working";
         }
         else
         {
-            RebroLinkBimRvCore.BimRvSetting.FamilyCacheFolder = System.IO.Path.GetDirectoryName(text);
+            RebroLinkBimRvCore.BimRvSetting.FamilyCacheFolder = System.IO.Path.GetDirectoryName(manufacturerTargetFilePath);
         }
         System.IO.Directory.CreateDirectory(RebroLinkBimRvCore.BimRvSetting.FamilyCacheFolder);
         try
@@ -150,7 +149,7 @@ internal class Module1
             taskMgrResult
                  = new RebroLinkBimRv.FamilyManufacturer()
                 .RfaSave(filePath,
-                    text,
+                    manufacturerTargetFilePath,
                     manufacturerMappingSettingsFilePath,
                     manufacturerParameterSettingsFilePath,
                     isNotSkipCreate);

@@ -91,9 +91,7 @@ namespace RebroLinkBimRv
                 }
                 catch (Exception)
                 {
-                    TaskMgrResult errorResult;
-                    errorResult = TaskMgrResult.Error;
-                    return errorResult;
+                    return TaskMgrResult.Error;
                 }
             }
             else
