@@ -675,11 +675,11 @@ namespace RebroLinkBimRv
 		private TaskMgrResult RvtSave_AddElements_Levels(BimRvBmProjectDatabase projectDatabase, List<int> createLevels)
 		{
 			ulong addID = 0;
-			foreach (int logID in createLevels)
+			foreach (int levelID in createLevels)
 			{
 				RevitContents contents = revitFile.GetContents(0);
 				GC.KeepAlive(this);
-				RevitLevel revitLevel = contents.Levels[logID];
+				RevitLevel revitLevel = contents.Levels[levelID];
 				if (revitLevel == null)
 				{
 					continue;
@@ -698,7 +698,7 @@ namespace RebroLinkBimRv
 					}
 				}
 
-				exportDictionary.AddLevelId(logID, addID);
+				exportDictionary.AddLevelId(levelID, addID);
 
 				TaskMgrResult taskMgrResult = TaskMgrProcess.ProgressPerformStep();
 				if (taskMgrResult != TaskMgrResult.OK)
@@ -759,13 +759,13 @@ namespace RebroLinkBimRv
 				{
 					continue;
 				}
-				string signa = "CreateDirectShapeElement ID=#" + revitElement.RebroEntityID;
+				string logLine = "CreateDirectShapeElement ID=#" + revitElement.RebroEntityID;
 				if (revitElement.RebroExternalID != 0)
 				{
-					signa = signa + ":" + revitElement.RebroExternalID;
+					logLine = logLine + ":" + revitElement.RebroExternalID;
 				}
-				signa = signa + " [" + ((ElementTypes)revitElement.ElementType).ToString() + "]";
-				ExportLogger.WriteLine(signa);
+				logLine = logLine + " [" + revitElement.ElementType.ToString() + "]";
+				ExportLogger.WriteLine(logLine);
 				ExportLogger.EnterSection();
 
 				bool createResult = false;
@@ -885,13 +885,13 @@ namespace RebroLinkBimRv
 				return null;
 			}
 
-			string signa = "BimRvBmFamilyDatabase::CreateBrepGeometryQueue ID=#" + revitElement.RebroEntityID;
+			string logLine = "BimRvBmFamilyDatabase::CreateBrepGeometryQueue ID=#" + revitElement.RebroEntityID;
 			if (revitElement.RebroExternalID != 0)
 			{
-				signa = signa + ":" + revitElement.RebroExternalID;
+				logLine = logLine + ":" + revitElement.RebroExternalID;
 			}
-			signa = signa + " [" + revitElement.ElementClassName + "]";
-			ExportLogger.WriteLine(signa);
+			logLine = logLine + " [" + revitElement.ElementClassName + "]";
+			ExportLogger.WriteLine(logLine);
 			ExportLogger.EnterSection();
 
 			BimRvBmProjectDatabase projectDatabase = (BimRvBmProjectDatabase)exTag;
@@ -909,9 +909,9 @@ namespace RebroLinkBimRv
 			{
 				RevitPartsInstance revitPartsInstance = (RevitPartsInstance)revitElement;
 
-				foreach (RevitGeometry revitGeometryNF in revitContents.PartsCollection[revitPartsInstance.PartsID].Geometries)
+				foreach (RevitGeometry partsGeometry in revitContents.PartsCollection[revitPartsInstance.PartsID].Geometries)
 				{
-					RevitGeometry revitGeometry = revitGeometryNF.Clone();
+					RevitGeometry revitGeometry = partsGeometry.Clone();
 					DotCAD.Math.Matrix matrix = DotCAD.Math.Matrix.FromPlane(revitPartsInstance.Normal, revitPartsInstance.Vector);
 					revitGeometry.Rotate(matrix);
 					revitGeometry.Move(revitPartsInstance.Point);
