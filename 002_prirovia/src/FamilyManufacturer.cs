@@ -80,17 +80,17 @@ namespace RebroLinkBimRv
                 }
             }
 
-            string rebroLinkFilePath;
+            string workFolder;
 
-            rebroLinkFilePath = Path.GetDirectoryName(rebroLinkFileName);
-            rebroLinkFilePath += "\\" + DotCAD.Math.GUID.NewID;
+            workFolder = Path.GetDirectoryName(rebroLinkFileName);
+            workFolder += "\\" + DotCAD.Math.GUID.NewID;
 
-            System.IO.Directory.CreateDirectory(rebroLinkFilePath);
-            revitFile = new RebroLinkForRevit.Documents.RevitFile(rebroLinkFilePath);
+            System.IO.Directory.CreateDirectory(workFolder);
+            revitFile = new RebroLinkForRevit.Documents.RevitFile(workFolder);
             revitFile.UpdateProgress += new RebroLinkForRevit.Documents.RevitContentsUpdateProgressHandler(OnUpdateProgress);
 
             RebroLinkForRevit.Documents.RevitFileLoadErrorNo ecode; ecode = revitFile.Load(rebroLinkFileName, RebroLinkForRevit.Documents.RevitFileType.RebroLink);
-            Directory.Delete(rebroLinkFilePath, true);
+            Directory.Delete(workFolder, true);
 
             if (ecode != RebroLinkForRevit.Documents.RevitFileLoadErrorNo.NoError)
             {
@@ -268,7 +268,7 @@ namespace RebroLinkBimRv
             HashSet<uint> mepFamilyIDSet;
             mepFamilyIDSet = new HashSet<uint>();
 
-            string fileName = null;
+            string familyGuid = null;
 
             string loadFamilyName = null;
 
@@ -312,8 +312,8 @@ namespace RebroLinkBimRv
                 partType = "Normal";
                 category = FamilyManufacturer.GetFamilyCategory(revitContents, partsInstance, mappingItem, ref partType);
 
-                fileName = null;
-                loadFamilyName = FamilyManufacturer.GetLoadFamilyName(familyName, revitParts, ref fileName);
+                familyGuid = null;
+                loadFamilyName = FamilyManufacturer.GetLoadFamilyName(familyName, revitParts, ref familyGuid);
 
                 mepFamilyIDSet.Add(mepFamilyID);
 

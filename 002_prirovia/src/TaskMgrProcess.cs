@@ -102,8 +102,8 @@ namespace RebroLinkBimRv
 
         public static TaskMgrResult SetProgressValue(int value)
         {
-            string mes = "SetProgressValue|" + value.ToString();
-            return TaskMgrProcess.SendMessage(mes);
+            string message = "SetProgressValue|" + value.ToString();
+            return TaskMgrProcess.SendMessage(message);
         }
 
         public static TaskMgrResult SetFinishedManufacturer(string partsGuid)
@@ -158,7 +158,7 @@ namespace RebroLinkBimRv
                     {
                         processWriter.WriteLine("End|" + result.ToString());
                         processWriter.Flush();
-                        string res = processReader.ReadLine();
+                        processReader.ReadLine();
                     }
                     catch (Exception)
                     {
