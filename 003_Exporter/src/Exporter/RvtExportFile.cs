@@ -237,12 +237,12 @@ namespace RebroLinkBimRv
 						continue;
 					}
 
-					string separator = parameter.ParameterKey.Substring(0, index);
+					string keyPrefix = parameter.ParameterKey.Substring(0, index);
 					if (
-						separator != "Parts" &&
-						separator != "Custom" &&
-						separator != "Route" &&
-						separator != "HyperLink" &&
+						keyPrefix != "Parts" &&
+						keyPrefix != "Custom" &&
+						keyPrefix != "Route" &&
+						keyPrefix != "HyperLink" &&
 						parameter.ParameterKey != "Common.LayerName"
 						)
 					{
@@ -267,8 +267,8 @@ namespace RebroLinkBimRv
 							{
 								continue;
 							}
-							string otherSeparator = otherKey.Substring(0, otherIndex);
-							if (separator != otherSeparator)
+							string otherKeyPrefix = otherKey.Substring(0, otherIndex);
+							if (keyPrefix != otherKeyPrefix)
 							{
 								continue;
 							}
@@ -295,7 +295,7 @@ namespace RebroLinkBimRv
 							ParameterType parameterType = ParameterType.Text;
 							BuiltInParameterGroup parameterGroup = BuiltInParameterGroup.PG_Invalid;
 
-							if (separator == "HyperLink")
+							if (keyPrefix == "HyperLink")
 							{
 								parameterType = ParameterType.URL;
 								parameterGroup = BuiltInParameterGroup.PG_Hyperlinks;
@@ -895,12 +895,12 @@ namespace RebroLinkBimRv
 			ExportLogger.EnterSection();
 
 			BimRvBmProjectDatabase projectDatabase = (BimRvBmProjectDatabase)exTag;
-			CreateBrepGeometryItem returnArg = new CreateBrepGeometryItem(taskArg.ContentID, taskArg.ElementID);
+			CreateBrepGeometryItem brepItem = new CreateBrepGeometryItem(taskArg.ContentID, taskArg.ElementID);
 
-			CreateBrepGeometryQueue_AddGeometry(exportSettings.IsGeometryConvertToForm, contents, revitElement, projectDatabase, returnArg.Geometries);
+			CreateBrepGeometryQueue_AddGeometry(exportSettings.IsGeometryConvertToForm, contents, revitElement, projectDatabase, brepItem.Geometries);
 			ExportLogger.LeaveSection();
 			GC.KeepAlive(this);
-			return returnArg;
+			return brepItem;
 		}
 
 		private void CreateBrepGeometryQueue_AddGeometry([MarshalAs(UnmanagedType.U1)] bool isTryCreateForm, RevitContents revitContents, RevitElement revitElement, BimRvBmProjectDatabase projectDatabase, BimRvBmGNodes gNodes)
