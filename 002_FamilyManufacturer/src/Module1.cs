@@ -137,7 +137,7 @@ internal class Module1
         RebroLinkBimRv.TaskMgrResult taskMgrResult = RebroLinkBimRv.TaskMgrResult.Error;
         if (manufacturerTargetFilePath == "All")
         {
-            RebroLinkBimRvCore.BimRvSetting.FamilyCacheFolder = "C:\\Git\\RebroLinkBimRv\\Working";
+            RebroLinkBimRvCore.BimRvSetting.FamilyCacheFolder = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "RebroLinkBimRv", "Working");
         }
         else
         {

@@ -42,6 +42,12 @@ namespace RebroLinkBimRv.Tests
             Assert.Equal(new[] { "autodesk.parameter.group:mechanical-1.0.0", "autodesk.parameter.group:data-1.0.0" },
                 cacheInfo.Element(ns + "ParameterInfos").Elements().Select(info => (string)info.Element(ns + "Group")));
             Assert.False(File.Exists(Path.Combine(folder, "Volume damper ({8C0D7E3B-2A4F-4F61-B8E2-9D5A3C1B7E40}).rfa")));
+
+            // with All targets every part's family is made, into the user's local application data
+            string localApplicationData = TestFiles.NewFolder();
+            Assert.Equal(0, Programs.Run(Program, Arguments(folder, "-ip -notskip").Replace("\"" + folder + "/FamilyTargets.xml\"", "All"), localApplicationData));
+            Assert.Equal(new[] { FanCoilFamily + ".rfa", "Volume damper ({8C0D7E3B-2A4F-4F61-B8E2-9D5A3C1B7E40}).rfa" },
+                Directory.GetFiles(Path.Combine(localApplicationData, "RebroLinkBimRv", "Working"), "*.rfa").Select(Path.GetFileName).OrderBy(name => name));
         }
 
         [Fact]

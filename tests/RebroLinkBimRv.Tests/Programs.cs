@@ -11,18 +11,23 @@ namespace RebroLinkBimRv.Tests
     // Runs the built programs under Mono, as the README does.
     internal static class Programs
     {
-        public static Process Start(string program, string arguments)
+        public static Process Start(string program, string arguments, string localApplicationData = null)
         {
             ProcessStartInfo startInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(TestFiles.BaseDirectory, program) + "\" " + arguments);
             startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (localApplicationData != null)
+            {
+                // Mono's folder for the user's local application data
+                startInfo.EnvironmentVariables["XDG_DATA_HOME"] = localApplicationData;
+            }
             startInfo.UseShellExecute = false;
             startInfo.RedirectStandardOutput = true;
             return Process.Start(startInfo);
         }
 
-        public static int Run(string program, string arguments)
+        public static int Run(string program, string arguments, string localApplicationData = null)
         {
-            using (Process process = Start(program, arguments))
+            using (Process process = Start(program, arguments, localApplicationData))
             {
                 Finish(process);
                 return process.ExitCode;
