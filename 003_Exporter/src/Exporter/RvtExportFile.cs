@@ -134,6 +134,7 @@ namespace RebroLinkBimRv
 				bool ret = projectDatabase.LoadFile(BimRvSetting.ProjectTemplatesFolder + "DefaultTemplate.rvt");
 				if (!ret)
 				{
+					projectDatabase.Dispose();
 					GC.KeepAlive(this);
 					return TaskMgrResult.Error;
 				}
