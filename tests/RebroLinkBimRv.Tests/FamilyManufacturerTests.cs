@@ -15,6 +15,7 @@ namespace RebroLinkBimRv.Tests
     {
         private const string Program = "RebroLinkBimRvFamilyManufacturer.exe";
         private const string FanCoilFamily = "Fan coil unit ({5F1C2E2A-8D1B-4C59-9A3E-0C6F3F1D2B7A})";
+        private const string DamperFamily = "Volume damper ({8C0D7E3B-2A4F-4F61-B8E2-9D5A3C1B7E40})";
 
         private static string Arguments(string folder, string options)
         {
@@ -41,12 +42,12 @@ namespace RebroLinkBimRv.Tests
             Assert.Equal("OST_MechanicalEquipment", (string)cacheInfo.Element(ns + "FamilyCategory"));
             Assert.Equal(new[] { "autodesk.parameter.group:mechanical-1.0.0", "autodesk.parameter.group:data-1.0.0" },
                 cacheInfo.Element(ns + "ParameterInfos").Elements().Select(info => (string)info.Element(ns + "Group")));
-            Assert.False(File.Exists(Path.Combine(folder, "Volume damper ({8C0D7E3B-2A4F-4F61-B8E2-9D5A3C1B7E40}).rfa")));
+            Assert.False(File.Exists(Path.Combine(folder, DamperFamily + ".rfa")));
 
             // with All targets every part's family is made, into the user's local application data
             string localApplicationData = TestFiles.NewFolder();
             Assert.Equal(0, Programs.Run(Program, Arguments(folder, "-ip -notskip").Replace("\"" + folder + "/FamilyTargets.xml\"", "All"), localApplicationData));
-            Assert.Equal(new[] { FanCoilFamily + ".rfa", "Volume damper ({8C0D7E3B-2A4F-4F61-B8E2-9D5A3C1B7E40}).rfa" },
+            Assert.Equal(new[] { FanCoilFamily + ".rfa", DamperFamily + ".rfa" },
                 Directory.GetFiles(Path.Combine(localApplicationData, "RebroLinkBimRv", "Working"), "*.rfa").Select(Path.GetFileName).OrderBy(name => name));
         }
 
